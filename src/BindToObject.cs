@@ -47,6 +47,21 @@ namespace ZALNENOR.Controls
         }
 
 
+		/// <summary>
+		/// 构造函数：从绑定控件的BindingContext取得绑定管理器并开始绑定
+		/// </summary>
+		/// <param name="owner">数据绑定</param>
+		/// <param name="dataSource">数据源</param>
+		/// <param name="dataMember">绑定的字段名</param>
+		public BindToObject(DataBinding owner, object dataSource, string dataMember)
+		{
+			_Owner = owner;
+			_DataSource = dataSource;
+			_MemberInfo = new System.Windows.Forms.BindingMemberInfo(dataMember);
+			_ManagerBase = owner.Owner.Owner.BindingContext[dataSource, _MemberInfo.BindingPath];
+			CheckBind();
+		}
+
 		public void DisBinding()
 		{
 			ClearBind();

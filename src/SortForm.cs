@@ -4,10 +4,8 @@ namespace ZALNENOR.Controls
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using C1.Win.C1TrueDBGrid;
 	using System.Data;
 	using System.Threading;
-	using ZALNENOR.Controls.SortClass;
 	
 
 	/// <summary>

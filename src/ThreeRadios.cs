@@ -212,7 +212,17 @@ namespace ZALNENOR.Controls
 		{
 			set
 			{
-				int zylj = value.Length;
+				// 按"在押;离监;全部"的顺序设置三个选项的文字
+				if(value.Length > 0)
+				{
+					string[] split = value.Split(new Char [] {';'});
+					if(split.Length >= 3)
+					{
+						this.rdZY.Text = split[0] ;
+						this.rdLJ.Text = split[1] ;
+						this.rdQB.Text = split[2] ;
+					}
+				}
 			}
 		}
 		#endregion

@@ -54,7 +54,7 @@ namespace ZALNENOR.Controls
 		public UCDate()
 		{
 			this.Datetype = DateType.UClong;
-			_UCControlEx=new UCControlEx(this);
+			_UCControlEx=new UCControlDateEx(this);
 		}
 
 		public void FormatType(DateType dt)

@@ -10,7 +10,7 @@ namespace ZALNENOR.Controls
 		protected UCControlEx _UCContainerEx;
 		public UCPanel():base()
 		{
-			_UCContainerEx = new UCControlEx(this);
+			_UCContainerEx = new UCContainerEx(this);
 		}
 
 		#region IUCContainerEx 成员

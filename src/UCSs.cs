@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
-using C1.Win.C1TrueDBGrid;
 using System.Data;
 
 

@@ -11,7 +11,7 @@ namespace ZALNENOR.Controls
     {
         public UCTabControl()
         {
-            _UCContainerEx = new UCControlEx(this);
+            _UCContainerEx = new UCContainerEx(this);
         }
 
 

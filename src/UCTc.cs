@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms ;
 using System.Drawing.Design ;
-using C1.Win.C1TrueDBGrid ;
-using PRIREMEX.Controls  ;
 using System.Text; 
 namespace ZALNENOR.Controls 
 {

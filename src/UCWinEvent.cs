@@ -3,6 +3,15 @@ using System.Windows.Forms;
 
 namespace ZALNENOR.Controls
 {
+	/// <summary>
+	/// 方向键移动事件
+	/// </summary>
+	public delegate void UCKeyDown(object sender, UCMoveEventArgs e);
+	/// <summary>
+	/// 复制按键事件
+	/// </summary>
+	public delegate void UCCopyEvent(object sender, KeyEventArgs e);
+
 	public class UCMoveEventArgs : System.EventArgs
 	{
 		Keys _Key = Keys.Enter ;
