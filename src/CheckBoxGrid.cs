@@ -29,10 +29,14 @@ namespace ZALNENOR.Controls
 
         public void CheckedAll(bool checkStates)
         {
+            for (int r = this.Rows.Fixed; r < this.Rows.Count; r++)
+            {
+                CheckedRow(r, checkStates);
+            }
         }
         public void CheckedRow(int row, bool checkStates)
         {
-            
+            this[row, " "] = checkStates;//勾选列
         }
         public void Init()
         {

@@ -228,7 +228,6 @@ namespace ZALNENOR.Controls {
             // btnOk
             // 
             this.btnOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.Location = new System.Drawing.Point(96, 4);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new System.Drawing.Size(64, 23);
@@ -602,6 +601,8 @@ namespace ZALNENOR.Controls {
                 CurrentMc = Grid[Grid.Row, this.McName].ToString();
                 CurrentValue = Grid[Grid.Row, this.BmName].ToString();
             }
+            //先取当前行再关闭窗口(关闭时会清空查找框和过滤)
+            this.DialogResult = DialogResult.OK;
         }
         private void Grid_Click(object sender, EventArgs e) {
             if (this.Grid.MouseRow > 0) {

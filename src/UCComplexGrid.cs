@@ -271,11 +271,11 @@ namespace ZALNENOR.Controls
 		{
 			get
 			{
-				return this._Grid.DataSource ;
+				return _Grid.DataSource ;
 			}
 			set
 			{
-				this._Grid.DataSource = value;
+				_Grid.DataSource = value;
 				// Recomputes Text from the newly bound grid.
 				SetValue();
 			}

@@ -98,7 +98,7 @@ namespace ZALNENOR.Controls
                 {
                     columnIndex = this.tempGrid.Cols[c].DataIndex;
                     if (this.CustomColumns[columnIndex].EditorControl != null
-                        && this.Cols[c].Visible && this.Cols[c].Width != 0)
+                        && this.tempGrid.Cols[c].Visible && this.tempGrid.Cols[c].Width != 0)
                     {
                         UCControlEx uc = ((IControlEx)CustomColumns[columnIndex].EditorControl).UCControlEx;
 
@@ -362,7 +362,7 @@ namespace ZALNENOR.Controls
                         }
                         _CurrentCol = col;
                     }
-                    uce.UCBorderStyle = BorderStyle.None;
+                    uce.UCBorderStyle = System.Windows.Forms.BorderStyle.None;
                     uce.UCReadOnly = !Cols[col].AllowEditing || !AllowEditing;
                     this.ShowCell(row, col);
                     Rectangle r = this.GetCellRect(row, col);

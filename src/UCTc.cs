@@ -95,7 +95,7 @@ namespace ZALNENOR.Controls
 			{
 				for(int i = 0 ; i < this.UCColumnCollection.Count ; i++)
 				{
-					ucgrid.Cols[i].Visible = this.UCColumnCollection[i].Visible ;
+					ucgrid.Cols[i+1].Visible = this.UCColumnCollection[i].Visible ;
 				}
 			}
 

@@ -1,0 +1,270 @@
+// 代码输入控件(UCCodeInput)与下拉网格控件(UCBhm、UCTc、UCSs、UCZm)的用户操作测试
+using System;
+using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace ZALNENOR.Controls.Tests
+{
+	[TestFixture]
+	public class CodeInputJobsTests
+	{
+		/// <summary>
+		/// 按键经ProcessCmdKey送入，未处理的再交给OnKeyDown，与真实按键的路径相同
+		/// </summary>
+		private static void Key(Control c, Keys key)
+		{
+			object[] args = new object[] { new Message(), key };
+			if(!(bool)Call(c, "ProcessCmdKey", args))
+			{
+				Call(c, "OnKeyDown", new KeyEventArgs(key));
+			}
+			Application.DoEvents();
+		}
+
+		private static object Call(Control c, string method, params object[] args)
+		{
+			foreach(MethodInfo m in c.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance))
+			{
+				if(m.Name == method && m.GetParameters().Length == args.Length)
+				{
+					return m.Invoke(c, args);
+				}
+			}
+			throw new MissingMethodException(method);
+		}
+
+		private Form form;
+
+		[SetUp]
+		public void SetUp()
+		{
+			form = new Form();
+			form.Show();
+		}
+
+		[TearDown]
+		public void TearDown()
+		{
+			form.Dispose();
+		}
+
+		private static DataTable Catalog()
+		{
+			DataTable t = new DataTable("bmk");
+			t.Columns.Add("bm");
+			t.Columns.Add("mc");
+			t.Columns.Add("lrm");
+			t.Columns.Add("lb");
+			t.Rows.Add("110000", "北京市", "bjs", "1U");
+			t.Rows.Add("110100", "北京市辖区", "bjsxq", "1U");
+			t.Rows.Add("120000", "天津市", "tjs", "1U");
+			t.Rows.Add("130000", "河北省", "hbs", "1U");
+			t.Rows.Add("1010", "盗窃罪", "dqz", "1A");
+			t.PrimaryKey = new DataColumn[] { t.Columns["lb"], t.Columns["bm"] };
+			return t;
+		}
+
+		private UCCodeInput Box()
+		{
+			UCCodeInput box = new UCCodeInput();
+			box.DataSource = Catalog();
+			form.Controls.Add(box);
+			box.Focus();
+			Application.DoEvents();
+			return box;
+		}
+
+		private static void Type(UCCodeInput box, string text)
+		{
+			box.Text = text;
+			box.Select(0, 0);
+			Key(box, Keys.Enter);
+		}
+
+		[Test]
+		public void CodeFindsRow()
+		{
+			UCCodeInput box = Box();
+			Type(box, "120000");
+			Assert.AreEqual("120000", box.Value);
+			Assert.AreEqual("天津市", box.Text);
+		}
+
+		[Test]
+		public void PinyinInitialsFindFirstMatch()
+		{
+			UCCodeInput box = Box();
+			Type(box, "bj");
+			Assert.AreEqual("110000", box.Value);
+			Assert.AreEqual("北京市", box.Text);
+		}
+
+		[Test]
+		public void ChineseNameFindsRow()
+		{
+			UCCodeInput box = Box();
+			Type(box, "河北省");
+			Assert.AreEqual("130000", box.Value);
+		}
+
+		[Test]
+		public void SpaceCyclesThroughMatches()
+		{
+			UCCodeInput box = Box();
+			Type(box, "bj");
+			Key(box, Keys.Space);
+			Assert.AreEqual("110100", box.Value);
+			Assert.AreEqual("北京市辖区", box.Text);
+			box.Select(0, 0);
+			Key(box, Keys.Space);
+			Assert.AreEqual("110000", box.Value);
+		}
+
+		[Test]
+		public void UnknownCodeClearsValue()
+		{
+			UCCodeInput box = Box();
+			Type(box, "120000");
+			Type(box, "zzz");
+			Assert.AreEqual("", box.Value);
+			Assert.AreEqual("", box.Text);
+		}
+
+		[Test]
+		public void EmptyInputClearsValueOnLeave()
+		{
+			UCCodeInput box = Box();
+			Type(box, "120000");
+			box.Text = "";
+			Call(box, "OnLeave", EventArgs.Empty);
+			Assert.AreEqual("", box.Value);
+		}
+
+		[Test]
+		public void DropDownPickSetsValueAndText()
+		{
+			UCCodeInput box = Box();
+			box.OpenDropDown();
+			Application.DoEvents();
+			// 下拉列表按lb、bm排序，第四行是天津市
+			DataGrid grid = (DataGrid)box.DropDownForm.Controls[0].Controls[0];
+			grid.CurrentRowIndex = 3;
+			Call(grid, "OnClick", EventArgs.Empty);
+			Assert.IsFalse(box.DropDownForm.Visible);
+			Assert.AreEqual("120000", box.Value);
+			Assert.AreEqual("天津市", box.Text);
+		}
+
+		[Test]
+		public void F1OkSetsRow()
+		{
+			UCCodeInput box = Box();
+			bool clicked = false;
+			EventHandler idle = null;
+			idle = delegate
+			{
+				Form f1 = Application.OpenForms["F1Form"];
+				if(f1 != null && f1.Visible && !clicked)
+				{
+					clicked = true;
+					// 在查找框输入录入码，再点确认
+					f1.Controls.Find("tbSearch", true)[0].Text = "tjs";
+					((Button)f1.Controls.Find("btnOk", true)[0]).PerformClick();
+				}
+			};
+			Application.Idle += idle;
+			try
+			{
+				Key(box, Keys.F1);
+			}
+			finally
+			{
+				Application.Idle -= idle;
+			}
+			Assert.IsTrue(clicked);
+			Assert.AreEqual("120000", box.Value);
+			Assert.AreEqual("天津市", box.Text);
+		}
+
+		/// <summary>
+		/// 控件得到焦点即打开下拉网格，再在第row行的第一列打开编辑控件
+		/// </summary>
+		private Control OpenAndEdit(UCComplexGrid box, DataTable data, int row)
+		{
+			box.UCBmk = Catalog();
+			box.DataSource = data;
+			form.Controls.Add(box);
+			box.Focus();
+			Application.DoEvents();
+			Assert.IsTrue(box.DropDownForm.Visible);
+			box.Grid.SetFocus(row, 1);
+			Application.DoEvents();
+			return box.Grid.CustomColumns[0].EditorControl;
+		}
+
+		private static DataTable Entries(string first)
+		{
+			DataTable t = new DataTable("dm");
+			t.Columns.Add("dm");
+			t.Columns.Add("bz");
+			t.Rows.Add(first, null);
+			t.Rows.Add(null, null);
+			t.Rows.Add(null, null);
+			return t;
+		}
+
+		private static void Close(UCComplexGrid box)
+		{
+			box.DropDownForm.CloseDropDown(true);
+			Application.DoEvents();
+			Assert.IsFalse(box.DropDownForm.Visible);
+		}
+
+		[Test]
+		public void BhmJoinsEnteredCodes()
+		{
+			UCBhm box = new UCBhm();
+			Control editor = OpenAndEdit(box, Entries("A01"), 2);
+			editor.Text = "B02";
+			Close(box);
+			Assert.AreEqual("A01,B02", box.Text);
+		}
+
+		[Test]
+		public void TcShowsCodeColumnAndJoinsNames()
+		{
+			UCTc box = new UCTc();
+			Control editor = OpenAndEdit(box, Entries("110000"), 2);
+			// 第0列是零宽的固定列，代码列是第1列
+			Assert.IsTrue(box.Grid.Cols[1].Visible);
+			Assert.IsFalse(box.Grid.Cols[2].Visible);
+			Type((UCCodeInput)editor, "tjs");
+			Close(box);
+			Assert.AreEqual("北京市,天津市", box.Text);
+		}
+
+		[Test]
+		public void SsJoinsNamesOfEnteredCodes()
+		{
+			UCSs box = new UCSs();
+			Control editor = OpenAndEdit(box, Entries("110000"), 2);
+			Type((UCCodeInput)editor, "河北省");
+			Close(box);
+			Assert.AreEqual("北京市,河北省", box.Text);
+		}
+
+		[Test]
+		public void ZmTakesEnteredCodeAndDropsEmptyRows()
+		{
+			UCZm box = new UCZm();
+			DataTable data = Entries(null);
+			Control editor = OpenAndEdit(box, data, 1);
+			Type((UCCodeInput)editor, "dqz");
+			Close(box);
+			Assert.AreEqual(1, data.Rows.Count);
+			Assert.AreEqual("1010", data.Rows[0]["dm"]);
+		}
+	}
+}

@@ -1,0 +1,284 @@
+// 网格控件(UCGridExt、CheckBoxGrid、F1Form)在Xvfb上的工作测试
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing.Printing;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using NUnit.Framework;
+
+namespace ZALNENOR.Controls.Tests
+{
+	[TestFixture]
+	public class GridJobsTests
+	{
+		// 记录每个单元格最终画出的文字,并能模拟鼠标点击
+		private class ProbeGrid : UCGridExt
+		{
+			public Dictionary<string, string> Painted = new Dictionary<string, string>();
+
+			protected override void OnOwnerDrawCell(object sender, C1.Win.C1FlexGrid.OwnerDrawCellEventArgs e)
+			{
+				base.OnOwnerDrawCell(sender, e);
+				Painted[e.Row + "," + e.Col] = e.Text;
+			}
+
+			public void ClickAt(int row, int col)
+			{
+				System.Drawing.Rectangle r = GetCellRect(row, col);
+				MouseEventArgs m = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+				OnMouseDown(m);
+				OnMouseUp(m);
+				OnClick(m);
+			}
+
+			public void Key(Keys k)
+			{
+				OnKeyDown(new KeyEventArgs(k));
+			}
+		}
+
+		private Form form;
+
+		[SetUp]
+		public void SetUp()
+		{
+			form = new Form();
+			form.Size = new System.Drawing.Size(600, 400);
+		}
+
+		[TearDown]
+		public void TearDown()
+		{
+			form.Dispose();
+		}
+
+		private static DataTable People()
+		{
+			DataTable t = new DataTable("people");
+			t.Columns.Add("name", typeof(string));
+			t.Columns.Add("xb", typeof(string));
+			t.Rows.Add("张三", "1");
+			t.Rows.Add("李四", "2");
+			t.Rows.Add("王五", "1");
+			t.AcceptChanges();
+			return t;
+		}
+
+		private static DataTable Codes()
+		{
+			DataTable t = new DataTable("bmk");
+			t.Columns.Add("lb", typeof(string));
+			t.Columns.Add("bm", typeof(string));
+			t.Columns.Add("mc", typeof(string));
+			t.Columns.Add("lrm", typeof(string));
+			t.PrimaryKey = new DataColumn[] { t.Columns["lb"], t.Columns["bm"] };
+			t.Rows.Add("xb", "1", "男", "n");
+			t.Rows.Add("xb", "2", "女", "v");
+			return t;
+		}
+
+		private ProbeGrid ShowGrid(DataTable data)
+		{
+			ProbeGrid g = new ProbeGrid();
+			g.Dock = DockStyle.Fill;
+			form.Controls.Add(g);
+			form.Show();
+			g.UCBmk = Codes();
+			g.DataSource = data;
+			g.CustomColumns[1].EditorControl = new UCCodeInput();
+			g.CustomColumns[1].ColumnFilter = "xb";
+			g.Refresh();
+			Application.DoEvents();
+			return g;
+		}
+
+		[Test]
+		public void BoundGridShowsOneRowPerRecordWithCaptions()
+		{
+			ProbeGrid g = ShowGrid(People());
+			Assert.AreEqual(g.Rows.Fixed + 3, g.Rows.Count);
+			Assert.AreEqual("name", g.Painted["0,1"]);
+			Assert.AreEqual("李四", g.Painted["2,1"]);
+			Assert.AreEqual("3", g.Painted["3,0"], "固定列画行号");
+		}
+
+		[Test]
+		public void CodeColumnIsPaintedAsItsCatalogName()
+		{
+			ProbeGrid g = ShowGrid(People());
+			Assert.AreEqual("男", g.Painted["1,2"]);
+			Assert.AreEqual("女", g.Painted["2,2"]);
+			Assert.AreEqual("1", g[1, "xb"], "单元格本身仍是编码");
+		}
+
+		[Test]
+		public void EditorControlWritesItsValueBackToTheRecord()
+		{
+			DataTable t = People();
+			ProbeGrid g = ShowGrid(t);
+			g.ClickAt(2, 1);
+			Application.DoEvents();
+			Control editor = g.CustomColumns[0].EditorControl;
+			Assert.IsTrue(editor.Visible, "编辑控件显示在单元格上");
+			Assert.AreEqual(g.GetCellRect(2, 1).X, editor.Left);
+			Assert.AreEqual("李四", editor.Text);
+			editor.Text = "赵六";
+			g.ClickAt(3, 1);
+			Application.DoEvents();
+			Assert.AreEqual("赵六", t.Rows[1]["name"]);
+			Assert.AreEqual("王五", t.Rows[2]["name"]);
+		}
+
+		[Test]
+		public void KeysMoveTheCellAndTheRecordPosition()
+		{
+			DataTable t = People();
+			ProbeGrid g = ShowGrid(t);
+			g.ClickAt(1, 2);
+			g.Key(Keys.Down);
+			Assert.AreEqual(new int[] { 2, 2, 1 }, new int[] { g.Row, g.Col, form.BindingContext[t].Position });
+			g.Key(Keys.Enter);
+			Assert.AreEqual(new int[] { 3, 1, 2 }, new int[] { g.Row, g.Col, form.BindingContext[t].Position }, "回车在末列换到下一行首列");
+			g.Key(Keys.Up);
+			Assert.AreEqual(1, form.BindingContext[t].Position);
+		}
+
+		[Test]
+		public void DeleteRemovesTheSelectedRecord()
+		{
+			DataTable t = People();
+			ProbeGrid g = ShowGrid(t);
+			g.Select(2, 1);
+			g.Delete();
+			Assert.AreEqual(DataRowState.Deleted, t.Rows[1].RowState);
+			Assert.AreEqual(g.Rows.Fixed + 2, g.Rows.Count);
+			Assert.AreEqual("王五", g[2, "name"]);
+		}
+
+		[Test]
+		public void HeaderClickSortsTheBoundView()
+		{
+			DataTable t = People();
+			ProbeGrid g = ShowGrid(t);
+			g.ClickAt(0, 2);
+			Assert.AreEqual("2", g[3, "xb"]);
+			g.ClickAt(0, 2);
+			Assert.AreEqual("2", g[1, "xb"], "再点一次倒序");
+		}
+
+		private UCGridBase TempGrid(UCGridBase g)
+		{
+			MethodInfo m = typeof(UCGridBase).GetMethod("TempGrid", BindingFlags.NonPublic | BindingFlags.Instance);
+			return (UCGridBase)m.Invoke(g, null);
+		}
+
+		[Test]
+		public void SavedTextHasCaptionsAndRowsWithCodesAsNames()
+		{
+			ProbeGrid g = ShowGrid(People());
+			g.Cols["xb"].Caption = "性别";
+			string file = Path.GetTempFileName();
+			TempGrid(g).SaveGrid(file, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, true, Encoding.Unicode);
+			string[] lines = File.ReadAllLines(file, Encoding.Unicode);
+			File.Delete(file);
+			Assert.AreEqual(new string[] { "name\t性别", "张三\t男", "李四\t女", "王五\t男" }, lines);
+		}
+
+		[Test]
+		public void HiddenColumnsAreLeftOutOfTheSavedText()
+		{
+			ProbeGrid g = ShowGrid(People());
+			g.Cols[0].Width = 0;
+			g.Cols["name"].Visible = false;
+			string file = Path.GetTempFileName();
+			TempGrid(g).SaveGrid(file, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, true, Encoding.Unicode);
+			string[] lines = File.ReadAllLines(file, Encoding.Unicode);
+			File.Delete(file);
+			Assert.AreEqual(new string[] { "xb", "男", "女", "男" }, lines);
+		}
+
+		private static int DarkPixels(System.Drawing.Bitmap b)
+		{
+			int n = 0;
+			for (int x = 0; x < b.Width; x += 2)
+			{
+				for (int y = 0; y < b.Height; y += 2)
+				{
+					if (b.GetPixel(x, y).GetBrightness() < 0.3f) n++;
+				}
+			}
+			return n;
+		}
+
+		[Test]
+		public void PrintDocumentPrintsEveryRowOnPages()
+		{
+			DataTable t = People();
+			for (int i = 0; i < 100; i++)
+			{
+				t.Rows.Add("人" + i, "2");
+			}
+			ProbeGrid g = ShowGrid(t);
+			PrintDocument pd = TempGrid(g).PrintParameters.PrintDocument;
+			// 没有打印机:像PrintController那样逐页调用,每页画到位图上
+			BindingFlags nonPublic = BindingFlags.NonPublic | BindingFlags.Instance;
+			typeof(PrintDocument).GetMethod("OnBeginPrint", nonPublic).Invoke(pd, new object[] { new PrintEventArgs() });
+			List<System.Drawing.Bitmap> pages = new List<System.Drawing.Bitmap>();
+			PrintPageEventArgs e;
+			do
+			{
+				System.Drawing.Bitmap page = new System.Drawing.Bitmap(850, 1100);
+				System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(page);
+				gr.Clear(System.Drawing.Color.White);
+				e = new PrintPageEventArgs(gr, new System.Drawing.Rectangle(50, 50, 750, 1000), new System.Drawing.Rectangle(0, 0, 850, 1100), null);
+				typeof(PrintDocument).GetMethod("OnPrintPage", nonPublic).Invoke(pd, new object[] { e });
+				gr.Dispose();
+				pages.Add(page);
+			}
+			while (e.HasMorePages && pages.Count < 20);
+			Assert.Greater(pages.Count, 1, "一页放不下103行");
+			Assert.Less(pages.Count, 20);
+			Assert.Greater(DarkPixels(pages[pages.Count - 1]), 50, "最后一页也画了文字");
+		}
+
+		[Test]
+		public void CheckBoxGridShowsRowsAndChecksThem()
+		{
+			CheckBoxGrid g = new CheckBoxGrid();
+			form.Controls.Add(g);
+			form.Show();
+			g.DataSource = People();
+			Assert.AreEqual(g.Rows.Fixed + 3, g.Rows.Count);
+			Assert.AreEqual("王五", g[3, "name"]);
+			g.CheckedAll(true);
+			g.CheckedRow(2, false);
+			Assert.AreEqual(new object[] { true, false, true }, new object[] { g[1, " "], g[2, " "], g[3, " "] });
+		}
+
+		[Test]
+		public void F1FormShowsItsRows()
+		{
+			F1Form f = new F1Form();
+			C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)typeof(F1Form)
+				.GetField("Grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+			int rows = -1;
+			object first = null;
+			bool mcVisible = false;
+			f.Shown += delegate
+			{
+				rows = grid.Rows.Count;
+				first = grid[1, "mc"];
+				mcVisible = grid.Cols["mc"].Visible && !grid.Cols["lb"].Visible;
+				f.DialogResult = DialogResult.Cancel;
+			};
+			f.Show(Codes().DefaultView);
+			f.Dispose();
+			Assert.AreEqual(grid.Rows.Fixed + 2, rows);
+			Assert.AreEqual("男", first);
+			Assert.IsTrue(mcVisible);
+		}
+	}
+}
