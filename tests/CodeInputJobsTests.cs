@@ -266,5 +266,29 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(1, data.Rows.Count);
 			Assert.AreEqual("1010", data.Rows[0]["dm"]);
 		}
+
+		[Test]
+		public void HelperValueSearchesTheCodeAndPaintsNames()
+		{
+			UCCodeInput box = Box();
+			UCControlEx helper = box.UCControlEx;
+			helper.Value = "120000";
+			Assert.AreEqual("120000", box.Value);
+			Assert.AreEqual("天津市", box.Text);
+			Assert.AreEqual("河北省", helper.UCPaint("130000", "1U"));
+			Assert.AreEqual("999999", helper.UCPaint("999999", "1U"));
+			helper.UCReadOnly = true;
+			Assert.IsTrue(box.ReadOnly);
+			Assert.IsFalse(box.ShowDropDownButton);
+		}
+
+		[Test]
+		public void BhmHelperSendsDataSourceToTheBhm()
+		{
+			UCBhm box = new UCBhm();
+			form.Controls.Add(box);
+			new UCBhmEx(box).UCDataSource = Entries("A01");
+			Assert.AreEqual("A01", box.Text);
+		}
 	}
 }
