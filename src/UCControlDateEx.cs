@@ -9,6 +9,7 @@ namespace ZALNENOR.Controls
 		public UCControlDateEx(Control c):base(c)
 		{
 			dtp=(DateTimePicker)c;	
+			dtp.ValueChanged+=new EventHandler(OnValueChanged);
 		}
 
 		public override object Value

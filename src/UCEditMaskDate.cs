@@ -309,7 +309,7 @@ namespace ZALNENOR.Controls
 
         protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
         {
-            if (this.Text.Length > 8 && !ReadOnly)
+            if (this.Text.Length > EditMask.Length && !ReadOnly)
             {
                 string guid = this.Text.Remove(0, 2);
                 this.Text = guid;
@@ -1164,7 +1164,7 @@ namespace ZALNENOR.Controls
         {
             if (date == null || date.Trim().Length==0) 
             {
-                if (this.Focus() && !ReadOnly)
+                if (this.Focused && !ReadOnly)
                 {
                     this.Text = EditMask;
                 }

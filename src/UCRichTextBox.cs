@@ -48,7 +48,7 @@ namespace ZALNENOR.Controls
             _EnterCount = 0;
 
             char[] trimCharsArray = new char[] { '\t', '\r', ' ', '\n' };
-            this.Text.Trim(trimCharsArray);
+            this.Text = this.Text.Trim(trimCharsArray);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

@@ -61,7 +61,7 @@ namespace ZALNENOR.Controls
 		{
 			if (keyData == Keys.Enter)
 			{
-				base.OnKeyDown(new KeyEventArgs (Keys.Enter));
+				this.OnKeyDown(new KeyEventArgs (Keys.Enter));
 				return true;
 			}
 			return base.ProcessCmdKey (ref msg, keyData);
