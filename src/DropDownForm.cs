@@ -53,6 +53,10 @@ namespace ZALNENOR.Controls
 			{
 				if(this.DropDownOwner.DataSource != null)
 				{
+					if(this.DropDownOwner != null)
+					{
+						c1FlexGrid.ColumnName = DropDownOwner.McName;
+					}
 					c1FlexGrid.DataSource = this.DropDownOwner.DataSource;
                     
                     
@@ -67,11 +71,6 @@ namespace ZALNENOR.Controls
 
 					dv.AllowNew = false;
                     
-
-					if(this.DropDownOwner != null)
-					{
-						c1FlexGrid.ColumnName = DropDownOwner.McName;
-					}
 
 					// Error를 방지하 기 위하여
 					if(c1FlexGrid.CurrentRowIndex >= 0)

@@ -212,7 +212,7 @@ namespace ZALNENOR.Controls
 						year.Value=new DateTime(DateTime.Today.Year-1,1,1);
 					}
 					else
-						month.SelectedIndex+=12+seasonIndex;
+						month.SelectedIndex=11+seasonIndex;
 					break;
 					//"不定期";
 				case ReportType.Other:

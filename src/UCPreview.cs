@@ -182,11 +182,8 @@ namespace ZALNENOR.Controls
                             toolBarButton3.Enabled = false;
                             toolBarButton4.Enabled = false;
     }
-                        else
-                        {
-                            toolBarButton1.Enabled = true;
-                            toolBarButton2.Enabled = true;
-                        }
+                        toolBarButton1.Enabled = true;
+                        toolBarButton2.Enabled = true;
                     }
                     break;
                 case "Button4":

@@ -345,7 +345,7 @@ namespace ZALNENOR.Controls {
 			}
 			else
 			{
-				if( char.IsLower(key) ||  char.IsUpper(key) || char.IsNumber(key)) 
+				if( char.IsLower(key) ||  char.IsUpper(key) || char.IsNumber(key) || key > 127) 
 				{
 					int enter = this.SelectionStart ;
 					if(  !this._bCanModify  ) {return ;}
@@ -996,7 +996,7 @@ namespace ZALNENOR.Controls {
 				{
 						this.Text = (string)drr[0][this.McName] ;
 				}
-				return this.Text ;
+				return drr.Length > 0 ? this.Text : text ;
 			}
 			return text ;
 		}
