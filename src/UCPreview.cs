@@ -440,6 +440,8 @@ namespace ZALNENOR.Controls
                 new System.Drawing.Size((int)(image.Size.Width * 100.00 / image.HorizontalResolution), (int)(image.Size.Height * 100.00 / image.VerticalResolution)));
 
             _Graphics = Graphics.FromImage(image);
+            //新建的位图是黑色的，先涂成白纸
+            _Graphics.Clear(Color.White);
             _List.Add(image);
             return _Graphics;
         }

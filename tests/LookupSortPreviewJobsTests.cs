@@ -328,7 +328,11 @@ namespace ZALNENOR.Controls.Tests
 		{
 			NeedPrinter();
 			UCPreview pv = Add(new UCPreview());
-			pv.Document = Pages(3);
+			PrintDocument doc = Pages(3);
+			pv.Document = doc;
+			// 每页预览在白纸上
+			Bitmap first = (Bitmap)((UCPreviewPrintController)doc.PrintController).ListBitmap[0];
+			Assert.AreEqual(Color.White.ToArgb(), first.GetPixel(1, 1).ToArgb());
 			ToolBar bar = Find<ToolBar>(pv, "ToolBar");
 			Label pages = Find<Label>(pv, "lbPages");
 			Assert.AreEqual(3, pv.PageCount);
