@@ -1,7 +1,6 @@
 // 代码输入控件(UCCodeInput)与下拉网格控件(UCBhm、UCTc、UCSs、UCZm)的用户操作测试
 using System;
 using System.Data;
-using System.Reflection;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -16,23 +15,11 @@ namespace ZALNENOR.Controls.Tests
 		private static void Key(Control c, Keys key)
 		{
 			object[] args = new object[] { new Message(), key };
-			if(!(bool)Call(c, "ProcessCmdKey", args))
+			if(!(bool)UiDriver.Call(c, "ProcessCmdKey", args))
 			{
-				Call(c, "OnKeyDown", new KeyEventArgs(key));
+				UiDriver.Call(c, "OnKeyDown", new KeyEventArgs(key));
 			}
 			Application.DoEvents();
-		}
-
-		private static object Call(Control c, string method, params object[] args)
-		{
-			foreach(MethodInfo m in c.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance))
-			{
-				if(m.Name == method && m.GetParameters().Length == args.Length)
-				{
-					return m.Invoke(c, args);
-				}
-			}
-			throw new MissingMethodException(method);
 		}
 
 		private Form form;
@@ -138,7 +125,7 @@ namespace ZALNENOR.Controls.Tests
 			UCCodeInput box = Box();
 			Type(box, "120000");
 			box.Text = "";
-			Call(box, "OnLeave", EventArgs.Empty);
+			UiDriver.Call(box, "OnLeave", EventArgs.Empty);
 			Assert.AreEqual("", box.Value);
 		}
 
@@ -151,7 +138,7 @@ namespace ZALNENOR.Controls.Tests
 			// 下拉列表按lb、bm排序，第四行是天津市
 			DataGrid grid = (DataGrid)box.DropDownForm.Controls[0].Controls[0];
 			grid.CurrentRowIndex = 3;
-			Call(grid, "OnClick", EventArgs.Empty);
+			UiDriver.Call(grid, "OnClick", EventArgs.Empty);
 			Assert.IsFalse(box.DropDownForm.Visible);
 			Assert.AreEqual("120000", box.Value);
 			Assert.AreEqual("天津市", box.Text);

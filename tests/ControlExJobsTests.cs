@@ -63,6 +63,42 @@ namespace ZALNENOR.Controls.Tests
 		{
 			return (T)parent.Controls.Find(name, true)[0];
 		}
+
+		/// <summary>模态窗体回调中的错误，由测试的TearDown报告</summary>
+		public static Exception CallbackError;
+
+		/// <summary>在模态窗体出现后对它操作</summary>
+		public static void WhenShown<T>(Action<T> act) where T : Form
+		{
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach(Form f in Application.OpenForms)
+				{
+					if(f is T && f.Visible && f.Modal)
+					{
+						timer.Stop();
+						timer.Dispose();
+						// 回调出错时关闭窗体，免得模态循环挂起
+						try { act((T)f); }
+						catch(Exception ex) { CallbackError = ex; f.Close(); }
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		/// <summary>位图中暗点的个数，用来判断画上了文字</summary>
+		public static int DarkPixels(Bitmap bmp)
+		{
+			int n = 0;
+			for(int x = 0; x < bmp.Width; x++)
+				for(int y = 0; y < bmp.Height; y++)
+					if(bmp.GetPixel(x, y).GetBrightness() < 0.5f) n++;
+			return n;
+		}
 	}
 
 	[TestFixture]

@@ -200,19 +200,6 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(new string[] { "xb", "男", "女", "男" }, lines);
 		}
 
-		private static int DarkPixels(System.Drawing.Bitmap b)
-		{
-			int n = 0;
-			for (int x = 0; x < b.Width; x += 2)
-			{
-				for (int y = 0; y < b.Height; y += 2)
-				{
-					if (b.GetPixel(x, y).GetBrightness() < 0.3f) n++;
-				}
-			}
-			return n;
-		}
-
 		[Test]
 		public void PrintDocumentPrintsEveryRowOnPages()
 		{
@@ -241,7 +228,7 @@ namespace ZALNENOR.Controls.Tests
 			while (e.HasMorePages && pages.Count < 20);
 			Assert.Greater(pages.Count, 1, "一页放不下103行");
 			Assert.Less(pages.Count, 20);
-			Assert.Greater(DarkPixels(pages[pages.Count - 1]), 50, "最后一页也画了文字");
+			Assert.Greater(UiDriver.DarkPixels(pages[pages.Count - 1]), 50, "最后一页也画了文字");
 		}
 
 		[Test]

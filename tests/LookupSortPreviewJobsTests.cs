@@ -46,8 +46,8 @@ namespace ZALNENOR.Controls.Tests
 		public void CloseForm()
 		{
 			form.Dispose();
-			Exception e = callbackError;
-			callbackError = null;
+			Exception e = UiDriver.CallbackError;
+			UiDriver.CallbackError = null;
 			if(e != null) Assert.Fail(e.ToString());
 		}
 
@@ -69,40 +69,10 @@ namespace ZALNENOR.Controls.Tests
 			return t;
 		}
 
-		static Exception callbackError;
-
-		// 在模态窗体出现后对它操作
-		static void WhenShown<T>(Action<T> act) where T : Form
-		{
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				foreach(Form f in Application.OpenForms)
-				{
-					if(f is T && f.Visible && f.Modal)
-					{
-						timer.Stop();
-						timer.Dispose();
-						// 回调出错时关闭窗体，免得模态循环挂起；错误在TearDown中报告
-						try { act((T)f); }
-						catch(Exception ex) { callbackError = ex; f.Close(); }
-						return;
-					}
-				}
-			};
-			timer.Start();
-		}
-
 		static void ClickToolBar(ToolBar bar, int index)
 		{
 			typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
 				.Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[index]) });
-		}
-
-		static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
 		}
 
 		[Test]
@@ -172,10 +142,10 @@ namespace ZALNENOR.Controls.Tests
 		public void DateSelectFollowsItsPickersAndTakesDates()
 		{
 			UCDateSelect ds = Add(new UCDateSelect());
-			Find<DateTimePicker>(ds, "qr").Value = new DateTime(2005, 3, 1);
+			UiDriver.Find<DateTimePicker>(ds, "qr").Value = new DateTime(2005, 3, 1);
 			Assert.AreEqual("20050301", ds.StartDate);
 			ds.EndDate = "20051231";
-			Assert.AreEqual(new DateTime(2005, 12, 31), Find<DateTimePicker>(ds, "zr").Value.Date);
+			Assert.AreEqual(new DateTime(2005, 12, 31), UiDriver.Find<DateTimePicker>(ds, "zr").Value.Date);
 			Assert.AreEqual("20051231", ds.EndDate);
 		}
 
@@ -184,7 +154,7 @@ namespace ZALNENOR.Controls.Tests
 		{
 			UCDateSelect ds = Add(new UCDateSelect());
 			ds.StartDate = "";
-			DateTimePicker qr = Find<DateTimePicker>(ds, "qr");
+			DateTimePicker qr = UiDriver.Find<DateTimePicker>(ds, "qr");
 			Assert.IsTrue(qr.ShowCheckBox);
 			Assert.IsFalse(qr.Checked);
 			Assert.AreEqual("", ds.StartDate);
@@ -211,8 +181,8 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual("", dp.StartDate);
 			Assert.AreEqual("", dp.EndDate);
 			dp.Reporttype = ReportType.Custom;
-			Find<DateTimePicker>(dp, "qr").Value = new DateTime(2006, 2, 3);
-			Find<DateTimePicker>(dp, "zr").Value = new DateTime(2006, 4, 5);
+			UiDriver.Find<DateTimePicker>(dp, "qr").Value = new DateTime(2006, 2, 3);
+			UiDriver.Find<DateTimePicker>(dp, "zr").Value = new DateTime(2006, 4, 5);
 			Assert.AreEqual("20060203", dp.StartDate);
 			Assert.AreEqual("20060405", dp.EndDate);
 		}
@@ -254,7 +224,7 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(" 1 ", last.Rows[1]["SortFlag"]);
 
 			string carried = null;
-			WhenShown<SortForm>(delegate(SortForm f)
+			UiDriver.WhenShown<SortForm>(delegate(SortForm f)
 			{
 				Control[] rows = new Control[4];
 				foreach(Control c in f.Controls.Find("Sort1Text", true))
@@ -266,7 +236,7 @@ namespace ZALNENOR.Controls.Tests
 				carried = ((CustomSort)rows[0]).Sort1Text.Text;
 				Pick(((CustomSort)rows[2]).UCSort1, 1);
 				((CustomSort)rows[2]).UCSelTj1.Checked = false;
-				Find<Button>(f, "btnOk").PerformClick();
+				UiDriver.Find<Button>(f, "btnOk").PerformClick();
 			});
 			ClickToolBar((ToolBar)cs.pansort.Controls[0], 0);
 			Assert.AreEqual("年龄", carried);
@@ -288,13 +258,13 @@ namespace ZALNENOR.Controls.Tests
 			DataTable last = null;
 			cs.SortChanged += delegate(CustomSort s, object sort) { last = (DataTable)sort; };
 			string second = null;
-			WhenShown<SortForm>(delegate(SortForm f)
+			UiDriver.WhenShown<SortForm>(delegate(SortForm f)
 			{
 				Control[] texts = f.Controls.Find("Sort1Text", true);
 				Pick(((CustomSort)texts[0].Parent.Parent.Parent).UCSort1, 0);
 				Pick(((CustomSort)texts[1].Parent.Parent.Parent).UCSort1, 0);
 				second = texts[1].Text;
-				Find<Button>(f, "btnOk").PerformClick();
+				UiDriver.Find<Button>(f, "btnOk").PerformClick();
 			});
 			ClickToolBar((ToolBar)cs.pansort.Controls[0], 0);
 			Assert.AreEqual("", second);
@@ -333,8 +303,8 @@ namespace ZALNENOR.Controls.Tests
 			// 每页预览在白纸上
 			Bitmap first = (Bitmap)((UCPreviewPrintController)doc.PrintController).ListBitmap[0];
 			Assert.AreEqual(Color.White.ToArgb(), first.GetPixel(1, 1).ToArgb());
-			ToolBar bar = Find<ToolBar>(pv, "ToolBar");
-			Label pages = Find<Label>(pv, "lbPages");
+			ToolBar bar = UiDriver.Find<ToolBar>(pv, "ToolBar");
+			Label pages = UiDriver.Find<Label>(pv, "lbPages");
 			Assert.AreEqual(3, pv.PageCount);
 			Assert.AreEqual("第 1 / 3 页", pages.Text);
 			ClickToolBar(bar, 2);
@@ -365,7 +335,7 @@ namespace ZALNENOR.Controls.Tests
 				dlg.Document = Pages(3);
 				dlg.Show();
 				Application.DoEvents();
-				Assert.AreEqual(3, Find<UCPreview>(dlg, "ucPreview1").PageCount);
+				Assert.AreEqual(3, UiDriver.Find<UCPreview>(dlg, "ucPreview1").PageCount);
 				dlg.Menu.MenuItems[0].MenuItems[0].PerformClick();
 				Application.DoEvents();
 				Assert.IsFalse(dlg.Visible);

@@ -46,8 +46,8 @@ namespace ZALNENOR.Controls.Tests
 		public void CloseForm()
 		{
 			form.Dispose();
-			Exception e = callbackError;
-			callbackError = null;
+			Exception e = UiDriver.CallbackError;
+			UiDriver.CallbackError = null;
 			if(e != null) Assert.Fail(e.ToString());
 		}
 
@@ -68,31 +68,6 @@ namespace ZALNENOR.Controls.Tests
 			return t;
 		}
 
-		static Exception callbackError;
-
-		// 在模态窗体出现后对它操作
-		static void WhenShown<T>(Action<T> act) where T : Form
-		{
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
-			{
-				foreach(Form f in Application.OpenForms)
-				{
-					if(f is T && f.Visible && f.Modal)
-					{
-						timer.Stop();
-						timer.Dispose();
-						// 回调出错时关闭窗体，免得模态循环挂起；错误在TearDown中报告
-						try { act((T)f); }
-						catch(Exception ex) { callbackError = ex; f.Close(); }
-						return;
-					}
-				}
-			};
-			timer.Start();
-		}
-
 		static void ClickButton(Control parent, string text)
 		{
 			foreach(Control c in parent.Controls)
@@ -100,11 +75,6 @@ namespace ZALNENOR.Controls.Tests
 				if(c is Button && c.Text == text) ((Button)c).PerformClick();
 				else ClickButton(c, text);
 			}
-		}
-
-		static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
 		}
 
 		[Test]
@@ -190,19 +160,10 @@ namespace ZALNENOR.Controls.Tests
 			{
 				g.Clear(Color.White);
 				cb.Draw(g, -1, new Rectangle(0, 0, 80, 20));
-				Assert.AreEqual(0, DarkPixels(bmp));
+				Assert.AreEqual(0, UiDriver.DarkPixels(bmp));
 				cb.Draw(g, 0, new Rectangle(0, 0, 80, 20));
-				Assert.Greater(DarkPixels(bmp), 0);
+				Assert.Greater(UiDriver.DarkPixels(bmp), 0);
 			}
-		}
-
-		static int DarkPixels(Bitmap bmp)
-		{
-			int n = 0;
-			for(int x = 0; x < bmp.Width; x++)
-				for(int y = 0; y < bmp.Height; y++)
-					if(bmp.GetPixel(x, y).GetBrightness() < 0.5f) n++;
-			return n;
 		}
 
 		[Test]
@@ -211,7 +172,7 @@ namespace ZALNENOR.Controls.Tests
 			using(UCColorDialog dlg = new UCColorDialog())
 			{
 				dlg.Color = Color.Red;
-				WhenShown<Form>(delegate(Form f) { ClickButton(f, "OK"); });
+				UiDriver.WhenShown<Form>(delegate(Form f) { ClickButton(f, "OK"); });
 				Assert.AreEqual(DialogResult.OK, dlg.ShowDialog(form));
 				Assert.AreEqual(Color.Red.ToArgb(), dlg.Color.ToArgb());
 			}
@@ -249,9 +210,9 @@ namespace ZALNENOR.Controls.Tests
 		public void FilterControlOffersSixComparisonsTwoConnectorsAndATypedValue()
 		{
 			FilterControl fc = Add(new FilterControl());
-			ComboBox op = Find<ComboBox>(fc, "cbOperation");
-			ComboBox logic = Find<ComboBox>(fc, "cbLogic");
-			ComboBox value = Find<ComboBox>(fc, "cbValue");
+			ComboBox op = UiDriver.Find<ComboBox>(fc, "cbOperation");
+			ComboBox logic = UiDriver.Find<ComboBox>(fc, "cbLogic");
+			ComboBox value = UiDriver.Find<ComboBox>(fc, "cbValue");
 			Assert.AreEqual(6, op.Items.Count);
 			Assert.AreEqual(2, logic.Items.Count);
 			op.SelectedIndex = 3;
@@ -265,7 +226,7 @@ namespace ZALNENOR.Controls.Tests
 		public void AboutDialogEditorShowsVersionAndDescriptionAndCloses()
 		{
 			string ver = null, info = null;
-			WhenShown<AboutDialog>(delegate(AboutDialog f)
+			UiDriver.WhenShown<AboutDialog>(delegate(AboutDialog f)
 			{
 				ver = f.lbVer.Text;
 				info = f.lbinfo.Text;
@@ -276,7 +237,7 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual("当前版本：2.1", ver);
 			Assert.AreEqual("描述：网格控件", info);
 			// 没有值时标签留空
-			WhenShown<AboutDialog>(delegate(AboutDialog f)
+			UiDriver.WhenShown<AboutDialog>(delegate(AboutDialog f)
 			{
 				ver = f.lbVer.Text;
 				((Button)f.CancelButton).PerformClick();
@@ -311,18 +272,18 @@ namespace ZALNENOR.Controls.Tests
 				DesignerVerbCollection verbs = designer.Verbs;
 				Assert.AreEqual(verbs.Count, designer.Verbs.Count);
 				bool about = false;
-				WhenShown<AboutDialog>(delegate(AboutDialog f) { about = true; ((Button)f.CancelButton).PerformClick(); });
+				UiDriver.WhenShown<AboutDialog>(delegate(AboutDialog f) { about = true; ((Button)f.CancelButton).PerformClick(); });
 				Verb(verbs, "关于UCGrid").Invoke();
 				Assert.IsTrue(about);
 				CustomPropertyDesigner opened = null;
-				WhenShown<CustomPropertyDesigner>(delegate(CustomPropertyDesigner f)
+				UiDriver.WhenShown<CustomPropertyDesigner>(delegate(CustomPropertyDesigner f)
 				{
 					opened = f;
 					((Button)f.AcceptButton).PerformClick();
 				});
 				Verb(verbs, "UCGrid属性设计器").Invoke();
 				Assert.IsFalse(opened.Visible);
-				Assert.AreSame(grid.CustomColumns, Find<PropertyGrid>(opened, "pgColumns").SelectedObject);
+				Assert.AreSame(grid.CustomColumns, UiDriver.Find<PropertyGrid>(opened, "pgColumns").SelectedObject);
 				Assert.AreEqual(4, grid.CustomColumns.Count);
 				opened.Dispose();
 			}
