@@ -1,6 +1,7 @@
 // 代码输入控件(UCCodeInput)与下拉网格控件(UCBhm、UCTc、UCSs、UCZm)的用户操作测试
 using System;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -144,6 +145,36 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual("天津市", box.Text);
 		}
 
+		/// <summary>
+		/// 打开下拉列表，用鼠标点第row行
+		/// </summary>
+		private static void ClickRow(UCCodeInput box, int row)
+		{
+			box.OpenDropDown();
+			Application.DoEvents();
+			DataGrid grid = (DataGrid)box.DropDownForm.Controls[0].Controls[0];
+			Point p = grid.PointToScreen(grid.GetCellBounds(row, 0).Location + new Size(5, 5));
+			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " click 1", () => !box.DropDownForm.Visible);
+		}
+
+		[Test]
+		public void DropDownOpenedAgainTakesAClick()
+		{
+			UCCodeInput box = Box();
+			ClickRow(box, 3);
+			Assert.AreEqual("120000", box.Value);
+			ClickRow(box, 4);
+			Assert.AreEqual("130000", box.Value);
+			// 后显示的窗体上的控件打开同一个下拉窗体
+			UCCodeInput other = new UCCodeInput();
+			other.DataSource = Catalog();
+			using(UiDriver.Show(other))
+			{
+				ClickRow(other, 3);
+				Assert.AreEqual("120000", other.Value);
+			}
+		}
+
 		[Test]
 		public void F1OkSetsRow()
 		{
@@ -217,6 +248,21 @@ namespace ZALNENOR.Controls.Tests
 			editor.Text = "B02";
 			Close(box);
 			Assert.AreEqual("A01,B02", box.Text);
+		}
+
+		[Test]
+		public void ButtonOpensAndClosesTheListOfAFocusedBox()
+		{
+			UCBhm box = new UCBhm();
+			OpenAndEdit(box, Entries("A01"), 1);
+			Close(box);
+			Assert.IsTrue(box.Focused);
+			Control button = box.Controls[0];
+			Point p = button.PointToScreen(new Point(button.Width / 2, button.Height / 2));
+			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " click 1", () => Control.MouseButtons == MouseButtons.None && box.DropDownForm.Visible);
+			Assert.IsTrue(box.DropDownForm.Visible, "点一次打开");
+			UiDriver.XInput("click 1", () => Control.MouseButtons == MouseButtons.None && !box.DropDownForm.Visible);
+			Assert.IsFalse(box.DropDownForm.Visible, "再点一次关上");
 		}
 
 		[Test]

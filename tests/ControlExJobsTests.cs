@@ -1,6 +1,7 @@
 // 扩展控件(UCControlEx)的各项工作：值、颜色、按键事件、数据绑定，以及几个组合控件
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -98,6 +99,14 @@ namespace ZALNENOR.Controls.Tests
 				for(int y = 0; y < bmp.Height; y++)
 					if(bmp.GetPixel(x, y).GetBrightness() < 0.5f) n++;
 			return n;
+		}
+
+		/// <summary>用xdotool经X送入真实的鼠标和按键，再处理窗体消息直到done成立(至多3秒)</summary>
+		public static void XInput(string args, Func<bool> done)
+		{
+			Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
+			for(DateTime end = DateTime.Now.AddSeconds(3); !done() && DateTime.Now < end; System.Threading.Thread.Sleep(10))
+				Application.DoEvents();
 		}
 	}
 

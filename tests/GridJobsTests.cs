@@ -147,6 +147,28 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void KeysTypedStraightIntoACellGoToTheColumnsEditor()
+		{
+			DataTable t = People();
+			UCGridBase g = new UCGridBase();
+			g.Dock = DockStyle.Fill;
+			form.Controls.Add(g);
+			form.Show();
+			DataTable codes = Codes();
+			codes.Rows.Add("xb", "9", "未说明", "wsm");
+			g.UCBmk = codes;
+			g.DataSource = t;
+			g.CustomColumns[1].EditorControl = new UCCodeInput();
+			g.CustomColumns[1].ColumnFilter = "xb";
+			g.Focus();
+			g.Select(2, 2);
+			// 不点单元格，直接键入"未说明"的录入码再回车
+			System.Drawing.Point p = g.PointToScreen(new System.Drawing.Point(5, 5));
+			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " key w s Return", () => "9".Equals(t.Rows[1]["xb"]));
+			Assert.AreEqual("9", t.Rows[1]["xb"]);
+		}
+
+		[Test]
 		public void DeleteRemovesTheSelectedRecord()
 		{
 			DataTable t = People();
@@ -266,6 +288,32 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(grid.Rows.Fixed + 2, rows);
 			Assert.AreEqual("男", first);
 			Assert.IsTrue(mcVisible);
+		}
+
+		[Test]
+		public void F1FormDownKeysMoveTheListAfterTyping()
+		{
+			DataTable t = Codes();
+			t.Rows.Add("xb", "3", "未说明", "wsm");
+			t.Rows.Add("xb", "4", "未婚", "wh");
+			t.Rows.Add("xb", "5", "未知", "wz");
+			F1Form f = new F1Form();
+			C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)typeof(F1Form)
+				.GetField("Grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+			int row = -1;
+			UiDriver.WhenShown<F1Form>(delegate
+			{
+				// 输入"w"筛出三行；查找框的下移键经SendKeys送给网格，Xvfb上没有活动窗口，直接按在网格上
+				UiDriver.Find<TextBox>(f, "tbSearch").Text = "w";
+				UiDriver.Key(grid, Keys.Down);
+				UiDriver.Key(grid, Keys.Down);
+				row = grid.Row;
+				UiDriver.Find<Button>(f, "btnOk").PerformClick();
+			});
+			Assert.AreEqual(DialogResult.OK, f.Show(t.DefaultView));
+			f.Dispose();
+			Assert.AreEqual(3, row);
+			Assert.AreEqual("5", f.CurrentValue);
 		}
 	}
 }

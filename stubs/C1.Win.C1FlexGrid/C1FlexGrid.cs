@@ -775,11 +775,11 @@ namespace C1.Win.C1FlexGrid
 			return true;
 		}
 
-		/// <summary>Moves the cursor by a number of rows and columns, skipping hidden ones and staying in the scrollable cells.</summary>
+		/// <summary>Moves the cursor by a number of rows and columns, skipping hidden ones and staying in the scrollable cells; a move of rows alone keeps the column.</summary>
 		private bool MoveBy(int dRow, int dCol, bool extend)
 		{
 			int r = Step(_row < _rows.Fixed ? _rows.Fixed - 1 : _row, dRow, true);
-			int c = Step(_col < _cols.Fixed ? _cols.Fixed - 1 : _col, dCol, false);
+			int c = dCol == 0 ? _col : Step(_col < _cols.Fixed ? _cols.Fixed - 1 : _col, dCol, false);
 			if (r < 0 || c < 0 || (r == _row && c == _col))
 			{
 				return false;
@@ -882,6 +882,11 @@ namespace C1.Win.C1FlexGrid
 				TextBox tb = (TextBox)_activeEditor;
 				tb.Text = e.KeyChar.ToString();
 				tb.SelectionStart = tb.TextLength;
+				// A ChangeEdit handler that put its own editor in the cell took over: the key goes on in it
+				if (_activeEditor == null && ChildWithFocus is TextBoxBase)
+				{
+					((TextBoxBase)ChildWithFocus).SelectedText = tb.Text;
+				}
 				e.Handled = true;
 			}
 		}
@@ -1078,8 +1083,9 @@ namespace C1.Win.C1FlexGrid
 			}
 			_editRow = row;
 			_editCol = col;
-			_activeEditor = ed;
+			// ChangeEdit is for the user's changes, not for the start text
 			ed.Text = GetDataDisplay(row, col);
+			_activeEditor = ed;
 			RowColEventArgs e = new RowColEventArgs(row, col);
 			OnSetupEditor(e);
 			if (e.Cancel)
@@ -1130,7 +1136,7 @@ namespace C1.Win.C1FlexGrid
 					ok = false;
 				}
 			}
-			bool hadFocus = ed.ContainsFocus;
+			bool hadFocus = ChildWithFocus == ed;
 			ed.Visible = false;
 			if (hadFocus)
 			{
@@ -1138,6 +1144,16 @@ namespace C1.Win.C1FlexGrid
 			}
 			Invalidate();
 			return ok;
+		}
+
+		/// <summary>The grid's child control that has the focus, or that gets it while the editor leaves; null when none.</summary>
+		private Control ChildWithFocus
+		{
+			get
+			{
+				IContainerControl cc = GetContainerControl();
+				return cc != null && cc.ActiveControl != null && cc.ActiveControl.Parent == this ? cc.ActiveControl : null;
+			}
 		}
 
 		private void Editor_TextChanged(object sender, EventArgs e)
@@ -1152,7 +1168,8 @@ namespace C1.Win.C1FlexGrid
 		{
 			if (sender == _activeEditor)
 			{
-				FinishEditing();
+				// Focus going to another control of the grid (an editor shown in the cell) drops the edit
+				FinishEditing(ChildWithFocus != null);
 			}
 		}
 

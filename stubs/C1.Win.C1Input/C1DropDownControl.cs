@@ -30,7 +30,7 @@ namespace C1.Win.C1Input
 
 		public C1DropDownControl()
 		{
-			_Button = new Button();
+			_Button = new DropDownButton();
 			_Button.Text = "▼";
 			_Button.Font = new Font(FontFamily.GenericSansSerif, 5f);
 			_Button.TabStop = false;
@@ -230,6 +230,17 @@ namespace C1.Win.C1Input
 		private void UpdateButton()
 		{
 			_Button.Visible = _ShowDropDownButton && (_VisibleButtons & DropDownControlButtonFlags.DropDown) != 0;
+		}
+
+		/// <summary>
+		/// The drop-down button takes no focus: a click on it leaves the focus where it was.
+		/// </summary>
+		private class DropDownButton : Button
+		{
+			public DropDownButton()
+			{
+				SetStyle(ControlStyles.Selectable, false);
+			}
 		}
 
 		private void Button_Click(object sender, EventArgs e)

@@ -79,10 +79,10 @@ namespace C1.Win.C1Input
 			Location = p;
 			if(!Visible)
 			{
-				// Owned by the owner's form only while open, so that disposing that form does not
-				// dispose a form other controls share.
-				Owner = owner.FindForm();
+				// Owned by no form: under Mono a form taken off its owner stays in a hidden parent
+				// window. Raised above the forms shown since it was last open.
 				Show();
+				BringToFront();
 			}
 			Location = p;
 			if(_FocusControl != null)
@@ -128,7 +128,6 @@ namespace C1.Win.C1Input
 			try
 			{
 				Hide();
-				Owner = null;
 				if(doPost)
 				{
 					OnPostChanges(EventArgs.Empty);
