@@ -106,7 +106,7 @@ namespace ZALNENOR.Controls
                 if (i + 2 > LbString.Length)
                     break;
                 string tempStr = LbString.Substring(i, 2);
-                if (i == LbString.Length - 2)
+                if (i + 4 > LbString.Length)
                 {
                     restr.Append("lb = '").Append(tempStr).Append("'");
                 }

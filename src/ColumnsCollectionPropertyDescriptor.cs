@@ -39,7 +39,7 @@ namespace ZALNENOR.Controls
             get
             {
                 Column o = this.collection[index];
-                return "bribevan";
+                return o.ColumnName;
             }
         }
 

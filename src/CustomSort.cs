@@ -841,6 +841,7 @@ namespace ZALNENOR.Controls
             Object fbm1 = ((DataRowView)(Sort1.SelectedItem))[BmName];
             if (fbm.Equals(Sort2Text.Text) && fbm.Length > 0)
             {
+                this.CurrentValue1 = string.Empty;
                 Sort1Text.Text = string.Empty;
                 Msg(Sort1Text);
             }
@@ -862,6 +863,7 @@ namespace ZALNENOR.Controls
             Object fbm1 = ((DataRowView)(Sort2.SelectedItem))[BmName];
             if (fbm.Equals(Sort1Text.Text) && fbm.Length > 0)
             {
+                this.CurrentValue2 = string.Empty;
                 Sort2Text.Text = string.Empty;
                 Msg(Sort2Text);
             }

@@ -133,7 +133,7 @@ namespace ZALNENOR.Controls
 
 		protected override void OnPostChanges(EventArgs e)
 		{
-			if(c1FlexGrid.DataSource != null && c1FlexGrid.CurrentRowIndex >= 0)
+			if(c1FlexGrid.DataSource != null && c1FlexGrid.BindingContext[c1FlexGrid.DataSource, c1FlexGrid.DataMember].Count > 0)
 			{
 
 				// The row is read from the grid's CurrencyManager, so it is the row at the grid's

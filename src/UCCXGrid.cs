@@ -204,7 +204,7 @@ namespace ZALNENOR.Controls
 					dv = (DataView)this.DataSource;
 				else 
 					dv = ((DataTable)this.DataSource).DefaultView;	
-				DataRowView drv = (DataRowView)BindingContext[dv].Current;
+				DataRowView drv = (DataRowView)BindingContext[this.DataSource].Current;
 				
 				if(drv!=null && dv.Table.Columns.Contains("bh") && AfterClicked !=null)
 				{

@@ -432,7 +432,7 @@ namespace ZALNENOR.Controls
 					break;
 				}
 				String lb =  _lb.Substring(i,2);
-				if(i==_lb.Length-2) 
+				if(i+4 > _lb.Length) 
 				{
 					Filter+="lb = '"+lb+"'";
 				}

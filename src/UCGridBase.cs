@@ -64,9 +64,7 @@ namespace ZALNENOR.Controls
             if (this.DataSource is DataView)
             {
                 DataView dv = (DataView)this.DataSource;
-                temp = dv.Table.Copy();
-                temp.DefaultView.RowFilter = dv.RowFilter;
-                temp.DefaultView.Sort = dv.Sort;
+                temp = dv.ToTable();
             }
             else if (this.DataSource is DataTable)
             {
@@ -529,6 +527,7 @@ namespace ZALNENOR.Controls
                     }
                 
                     CustomColumns.Clear();
+                    _CurrentCol = -1;
                     for (int i = 0; i < table.Columns.Count; i++)
                     {
                         Column c = new Column();

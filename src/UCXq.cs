@@ -733,7 +733,7 @@ namespace ZALNENOR.Controls {
                     break;
                 }
                 string stemp = strA.Substring(i,2);
-                if (i == strA.Length - 2)
+                if (i + 4 > strA.Length)
                 {
                     sb .Append("lb = '" + stemp + "'");
                 }

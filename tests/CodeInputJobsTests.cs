@@ -176,6 +176,29 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void OddLengthCategoryFindsItsRowAndAnEmptyListClosesWithPosting()
+		{
+			UCCodeInput box = Box();
+			box.BmkFilter = "1A9";
+			Type(box, "dqz");
+			Assert.AreEqual("1010", box.Value);
+			// 没有行的类别：下拉列表为空，单击关闭并提交
+			box.BmkFilter = "9Z";
+			// Mono上打开空列表时，Init里的UnSelect出错并弹出消息框：把它关掉
+			EventHandler ok = delegate
+			{
+				foreach(Form f in Application.OpenForms)
+					if(f.Modal) { f.Close(); break; }
+			};
+			Application.Idle += ok;
+			box.OpenDropDown();
+			Application.Idle -= ok;
+			UiDriver.Call(box.DropDownForm.Controls[0].Controls[0], "OnClick", EventArgs.Empty);
+			Assert.IsFalse(box.DropDownForm.Visible);
+			Assert.AreEqual("1010", box.Value);
+		}
+
+		[Test]
 		public void F1OkSetsRow()
 		{
 			UCCodeInput box = Box();
@@ -263,6 +286,21 @@ namespace ZALNENOR.Controls.Tests
 			Assert.IsTrue(box.DropDownForm.Visible, "点一次打开");
 			UiDriver.XInput("click 1", () => Control.MouseButtons == MouseButtons.None && !box.DropDownForm.Visible);
 			Assert.IsFalse(box.DropDownForm.Visible, "再点一次关上");
+		}
+
+		[Test]
+		public void SecondBhmEditsItsOwnTableInTheSharedGrid()
+		{
+			DataTable first = Entries("A01");
+			UCBhm one = new UCBhm();
+			OpenAndEdit(one, first, 2).Text = "B02";
+			Close(one);
+			DataTable second = Entries("C03");
+			UCBhm two = new UCBhm();
+			OpenAndEdit(two, second, 2).Text = "M5";
+			Close(two);
+			Assert.AreEqual("C03,M5", two.Text);
+			Assert.AreEqual("B02", first.Rows[1]["dm"]);
 		}
 
 		[Test]

@@ -210,6 +210,21 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void SavedTextOfAViewSortedByACodeColumnHasEachRecordOnce()
+		{
+			ProbeGrid g = ShowGrid(People());
+			DataView dv = new DataView(People(), "", "xb", DataViewRowState.CurrentRows);
+			g.DataSource = dv;
+			g.CustomColumns[1].EditorControl = new UCCodeInput();
+			g.CustomColumns[1].ColumnFilter = "xb";
+			string file = Path.GetTempFileName();
+			TempGrid(g).SaveGrid(file, C1.Win.C1FlexGrid.FileFormatEnum.TextTab, true, Encoding.Unicode);
+			string[] lines = File.ReadAllLines(file, Encoding.Unicode);
+			File.Delete(file);
+			Assert.AreEqual(new string[] { "name\txb", "张三\t男", "王五\t男", "李四\t女" }, lines);
+		}
+
+		[Test]
 		public void HiddenColumnsAreLeftOutOfTheSavedText()
 		{
 			ProbeGrid g = ShowGrid(People());
@@ -251,6 +266,28 @@ namespace ZALNENOR.Controls.Tests
 			Assert.Greater(pages.Count, 1, "一页放不下103行");
 			Assert.Less(pages.Count, 20);
 			Assert.Greater(UiDriver.DarkPixels(pages[pages.Count - 1]), 50, "最后一页也画了文字");
+		}
+
+		[Test]
+		public void CxGridNameEditorClickReportsTheClickedRecord()
+		{
+			DataTable t = new DataTable("ry");
+			t.Columns.Add("bh");
+			t.Columns.Add("xm");
+			t.Rows.Add("K-0501", "刘备");
+			t.Rows.Add("K-0502", "庞统");
+			UCCXGrid g = new UCCXGrid();
+			form.Controls.Add(g);
+			form.Show();
+			g.DataSource = t;
+			UCTextBox xm = new UCTextBox();
+			xm.Name = "xm";
+			g.CustomColumns[1].EditorControl = xm;
+			string bh = null;
+			g.AfterClicked += delegate(string s) { bh = s; };
+			g.SetFocus(2, 2);
+			UiDriver.Call(xm, "OnClick", EventArgs.Empty);
+			Assert.AreEqual("K-0502", bh);
 		}
 
 		[Test]

@@ -187,6 +187,19 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual("20060405", dp.EndDate);
 		}
 
+		[Test]
+		public void XqAndSearchTakeTheLastPairOfAnOddLengthCategoryString()
+		{
+			Assert.AreEqual("11", Common.Search(Catalog(), "jy", "2y1")[0]["bm"]);
+			XqProbe xq = Add(new XqProbe());
+			xq.DataSource = Catalog();
+			xq.BmkFilter = "2y1";
+			xq.Enter();
+			xq.Type("jy");
+			xq.Return();
+			Assert.AreEqual("11", xq.UCControlEx.Value);
+		}
+
 		static DataTable SortColumns()
 		{
 			DataTable t = new DataTable("cols");
@@ -268,6 +281,26 @@ namespace ZALNENOR.Controls.Tests
 			});
 			ClickToolBar((ToolBar)cs.pansort.Controls[0], 0);
 			Assert.AreEqual("", second);
+			Assert.AreEqual(1, last.Rows.Count);
+			Assert.AreEqual("xm", last.Rows[0]["ColumnName"]);
+		}
+
+		[Test]
+		public void SortPickRefusedAsTheOtherLevelsColumnDropsItsOldColumn()
+		{
+			CustomSort cs = Add(new CustomSort());
+			cs.DataSource = SortColumns();
+			DataTable last = null;
+			cs.SortChanged += delegate(CustomSort s, object sort) { last = ((DataTable)sort).Copy(); };
+			Pick(cs.UCSort1, 2);
+			Pick(cs.UCSort2, 1);
+			// 第二级再选第一级的年龄：被拒绝，原来的性别也不再排序
+			Pick(cs.UCSort2, 2);
+			cs.UCSelTj1.Checked = false;
+			Assert.AreEqual(1, last.Rows.Count);
+			Pick(cs.UCSort2, 0);
+			Pick(cs.UCSort1, 0);
+			cs.UCSelTj2.Checked = false;
 			Assert.AreEqual(1, last.Rows.Count);
 			Assert.AreEqual("xm", last.Rows[0]["ColumnName"]);
 		}

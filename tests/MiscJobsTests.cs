@@ -289,6 +289,23 @@ namespace ZALNENOR.Controls.Tests
 			}
 		}
 
+		[Test]
+		public void GridPropertyDesignerLabelsEachColumnWithItsName()
+		{
+			UCGrid grid = Add(new UCGrid());
+			grid.DataSource = Catalog("mc");
+			using(CustomPropertyDesigner f = new CustomPropertyDesigner(grid))
+			{
+				f.Show();
+				Application.DoEvents();
+				GridItem item = UiDriver.Find<PropertyGrid>(f, "pgColumns").SelectedGridItem;
+				while(item.Parent != null) item = item.Parent;
+				string labels = "";
+				foreach(GridItem c in item.GridItems[0].GridItems) labels += c.Label + ";";
+				Assert.AreEqual("bm;lb;lrm;mc;", labels);
+			}
+		}
+
 		static DesignerVerb Verb(DesignerVerbCollection verbs, string text)
 		{
 			foreach(DesignerVerb v in verbs)
