@@ -85,6 +85,13 @@ namespace ZALNENOR.Controls
 		/// </summary>
 		private void CheckBind()
 		{
+			System.ComponentModel.PropertyDescriptorCollection propertyDescriptors = 
+					 System.ComponentModel.TypeDescriptor.GetProperties(_Owner.Owner);
+			System.ComponentModel.PropertyDescriptor list=
+					 propertyDescriptors.Find(_Owner.PropertyName,true);
+			if(list==null)
+				throw new System.Exception("property not find");
+			_PD=list;
 			// With no rows there is no Current to reach the table through, so SetDataValue looks
 			// up the column and hooks ColumnChanged later.
 			if(_ManagerBase.Count>0)
@@ -95,13 +102,6 @@ namespace ZALNENOR.Controls
 			}
 			_ManagerBase.PositionChanged+=new EventHandler(_ManagerBase_PositionChanged);
 			_ManagerBase.CurrentChanged+=new EventHandler(_ManagerBase_CurrentChanged);
-			System.ComponentModel.PropertyDescriptorCollection propertyDescriptors = 
-					 System.ComponentModel.TypeDescriptor.GetProperties(_Owner.Owner);
-			System.ComponentModel.PropertyDescriptor list=
-					 propertyDescriptors.Find(_Owner.PropertyName,true);
-			if(list==null)
-				throw new System.Exception("property not find");
-			_PD=list;
 			_PD.AddValueChanged(_Owner.Owner,new EventHandler(this.OnValueChanged));
 			GetDataValue();
 		}

@@ -1,7 +1,7 @@
 /*
  * Keeps the data bindings of one DataBindingBase, keyed by property name. Adding a binding first
- * attaches it to the owner, which creates its binder, and only then stores it. Remove and Clear
- * release the binders of the bindings they drop.
+ * attaches it to the owner, which creates its binder, and only then stores it. Remove, RemoveAt
+ * and Clear release the binders of the bindings they drop.
  */
 namespace ZALNENOR.Controls
 {
@@ -129,6 +129,7 @@ namespace ZALNENOR.Controls
 			// A null or empty key means there is nothing to remove at that index.
 			if (key != null && key.Length > 0)
 			{
+				this[key].Clear();
 				_DataBindings.Remove(key);
 			}
 		}

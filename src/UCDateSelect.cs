@@ -49,8 +49,8 @@ namespace ZALNENOR.Controls
 			set
 			{
 				_Checked=value;
-				qr.Checked=true;
-				zr.Checked=true;
+				qr.Checked=value;
+				zr.Checked=value;
 			}
 		}
 

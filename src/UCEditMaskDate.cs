@@ -684,6 +684,8 @@ namespace ZALNENOR.Controls
                         this.SelectionStart = 10;
                         return true;
                     }
+                    this.Text = this.Text.Remove(9, 1);
+                    this.Text = this.Text.Insert(9, keyData.ToString());
                 }
             }
             else if (dt == Datetype.MonthDay)
@@ -1002,6 +1004,10 @@ namespace ZALNENOR.Controls
                     return true;
                 }
 
+            }
+            else if (dt == Datetype.YearORYearMM && this.SelectionStart == this.Text.Length - 1)
+            {
+                this.Text = this.Text.Remove(this.Text.Length - 1) + keyData;
             }
             return false;
         }

@@ -55,7 +55,7 @@ namespace ZALNENOR.Controls
 			if(char.IsDigit(e.KeyChar) || e.KeyChar=='-')
 			{
 
-				int idx=this.Text.Replace("-","").IndexOf(".");
+				int idx=this.Text.IndexOf(".");
 				if(idx>=0&& this.Text.Substring(idx).Length>DecimalPlaces && this.SelectionStart>idx)
 				{
                     e.Handled = true;

@@ -310,6 +310,29 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void BadOrRemovedBindingLeavesTheRowAlone()
+		{
+			DataTable dt = new DataTable();
+			dt.Columns.Add("xm", typeof(string));
+			dt.Rows.Add(new object[] { "张三" });
+			dt.Rows.Add(new object[] { "李四" });
+			UCTextBox tb = new UCTextBox();
+			UCTextBox bad = new UCTextBox();
+			using (Form f = UiDriver.Show(tb, bad))
+			{
+				tb.UCControlEx.UCDataBindings("Value", dt, "xm");
+				Assert.Throws<Exception>(delegate { bad.UCControlEx.UCDataBindings("NoSuch", dt, "xm"); });
+				f.BindingContext[dt].Position = 1;
+				dt.Rows[1]["xm"] = "王五";
+				Assert.AreEqual("王五", tb.Text);
+
+				tb.UCControlEx.DataBindingInfo.RemoveAt(0);
+				tb.Text = "钱七";
+				Assert.AreEqual("王五", dt.Rows[1]["xm"]);
+			}
+		}
+
+		[Test]
 		public void DateValueIsThePickersDateAndIsBound()
 		{
 			DataTable dt = new DataTable();

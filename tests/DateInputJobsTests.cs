@@ -170,6 +170,39 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void LastDigitsNegativeDecimalsAndUncheckedPeriodAreKept()
+		{
+			UCEditMaskDate m = new UCEditMaskDate();
+			UCQkLj q = new UCQkLj();
+			UCNumeric n = new UCNumeric();
+			UCDateSelect ds = new UCDateSelect();
+			using (UiDriver.Show(m, q, n, ds))
+			{
+				// 末位数字：输入后即取值
+				m.DateType = Datetype.LongYearMonthDay;
+				m.Text = "2024.02.20";
+				m.SelectionStart = 9;
+				UiDriver.Press(m, '9');
+				Assert.AreEqual("20240229", m.UCControlEx.Value);
+				// 年或年月没有自己的掩码，用默认的00.00.00
+				q.Text = "20.24.00";
+				q.SelectionStart = 7;
+				UiDriver.Press(q, '5');
+				Assert.AreEqual("202405", q.UCControlEx.Value);
+				Assert.AreEqual("2024.05", q.Text);
+				// 负数的第二位小数
+				n.DataLength("5,2");
+				n.Text = "-1.2";
+				n.SelectionStart = 4;
+				Assert.IsFalse(UiDriver.Press(n, '5'));
+				// 日期段不选时两个日期都不选
+				ds.Checked = false;
+				Assert.IsFalse(UiDriver.Find<DateTimePicker>(ds, "qr").Checked);
+				Assert.IsFalse(UiDriver.Find<DateTimePicker>(ds, "zr").Checked);
+			}
+		}
+
+		[Test]
 		public void EmptyInputGivesEmptyValue()
 		{
 			UCEditMaskDate m = new UCEditMaskDate();
