@@ -284,7 +284,7 @@ namespace ZALNENOR.Controls.Tests
 			Point p = button.PointToScreen(new Point(button.Width / 2, button.Height / 2));
 			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " click 1", () => Control.MouseButtons == MouseButtons.None && box.DropDownForm.Visible);
 			Assert.IsTrue(box.DropDownForm.Visible, "点一次打开");
-			UiDriver.XInput("click 1", () => Control.MouseButtons == MouseButtons.None && !box.DropDownForm.Visible);
+			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " click 1", () => Control.MouseButtons == MouseButtons.None && !box.DropDownForm.Visible);
 			Assert.IsFalse(box.DropDownForm.Visible, "再点一次关上");
 		}
 

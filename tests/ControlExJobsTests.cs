@@ -101,12 +101,14 @@ namespace ZALNENOR.Controls.Tests
 			return n;
 		}
 
-		/// <summary>用xdotool经X送入真实的鼠标和按键，再处理窗体消息直到done成立(至多3秒)</summary>
+		/// <summary>用xdotool经X送入真实的鼠标和按键，再处理窗体消息直到done成立(至多3秒)；
+		/// 之后把鼠标移到屏幕角上，免得后面的测试在鼠标下显示控件</summary>
 		public static void XInput(string args, Func<bool> done)
 		{
 			Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }).WaitForExit();
 			for(DateTime end = DateTime.Now.AddSeconds(3); !done() && DateTime.Now < end; System.Threading.Thread.Sleep(10))
 				Application.DoEvents();
+			Process.Start(new ProcessStartInfo("xdotool", "mousemove 1279 1023") { UseShellExecute = false }).WaitForExit();
 		}
 	}
 
