@@ -112,6 +112,38 @@ namespace ZALNENOR.Controls.Tests
 		}
 	}
 
+	/// <summary>
+	/// 每个测试一个显示出来的窗体；模态窗体回调中的错误在TearDown报告
+	/// </summary>
+	public abstract class FormTests
+	{
+		protected Form form;
+
+		[SetUp]
+		public void OpenForm()
+		{
+			form = new Form();
+			form.ClientSize = new Size(640, 480);
+			form.Show();
+		}
+
+		[TearDown]
+		public void CloseForm()
+		{
+			form.Dispose();
+			Exception e = UiDriver.CallbackError;
+			UiDriver.CallbackError = null;
+			if(e != null) Assert.Fail(e.ToString());
+		}
+
+		protected T Add<T>(T c) where T : Control
+		{
+			form.Controls.Add(c);
+			Application.DoEvents();
+			return c;
+		}
+	}
+
 	[TestFixture]
 	public class ControlExJobsTests
 	{

@@ -11,7 +11,7 @@ using ZALNENOR.Controls;
 namespace ZALNENOR.Controls.Tests
 {
 	[TestFixture]
-	public class LookupSortPreviewJobsTests
+	public class LookupSortPreviewJobsTests : FormTests
 	{
 		// 刑期输入框：通过受保护的处理方法模拟用户按键
 		class XqProbe : UCXq
@@ -30,32 +30,6 @@ namespace ZALNENOR.Controls.Tests
 				OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
 				OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
 			}
-		}
-
-		Form form;
-
-		[SetUp]
-		public void OpenForm()
-		{
-			form = new Form();
-			form.ClientSize = new Size(640, 480);
-			form.Show();
-		}
-
-		[TearDown]
-		public void CloseForm()
-		{
-			form.Dispose();
-			Exception e = UiDriver.CallbackError;
-			UiDriver.CallbackError = null;
-			if(e != null) Assert.Fail(e.ToString());
-		}
-
-		T Add<T>(T c) where T : Control
-		{
-			form.Controls.Add(c);
-			Application.DoEvents();
-			return c;
 		}
 
 		static DataTable Catalog()

@@ -12,7 +12,7 @@ using ZALNENOR.Controls;
 namespace ZALNENOR.Controls.Tests
 {
 	[TestFixture]
-	public class MiscJobsTests
+	public class MiscJobsTests : FormTests
 	{
 		class ComboProbe : UCComboBox
 		{
@@ -30,32 +30,6 @@ namespace ZALNENOR.Controls.Tests
 			public bool DesignMode { get { return true; } }
 			public string Name { get; set; }
 			public object GetService(Type t) { return null; }
-		}
-
-		Form form;
-
-		[SetUp]
-		public void OpenForm()
-		{
-			form = new Form();
-			form.ClientSize = new Size(640, 480);
-			form.Show();
-		}
-
-		[TearDown]
-		public void CloseForm()
-		{
-			form.Dispose();
-			Exception e = UiDriver.CallbackError;
-			UiDriver.CallbackError = null;
-			if(e != null) Assert.Fail(e.ToString());
-		}
-
-		T Add<T>(T c) where T : Control
-		{
-			form.Controls.Add(c);
-			Application.DoEvents();
-			return c;
 		}
 
 		static DataTable Catalog(string mc)
