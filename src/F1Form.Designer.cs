@@ -467,7 +467,7 @@ namespace ZALNENOR.Controls {
                 return;
             }
 
-            code = code.Replace("'", "''");
+            code = code.Replace("'", "''").Replace("*", "[*]").Replace("%", "[%]");
             string codeLrm = code.Insert(code.Length, "%");
             string codeBm = codeLrm.Insert(0, "%");
 
@@ -503,7 +503,7 @@ namespace ZALNENOR.Controls {
             if (!_AllowTextChanged) {
                 return;
             }
-            System.Data.DataView dv = (System.Data.DataView)Grid.DataSource;
+            System.Data.DataView dv = this._CurrentDv;
             this.searchDbText(this.tbSearch.Text.Trim(), dv, this._CurrentFilter);
             if (Grid.Rows.Count > 1)
                 Grid.Select(1, 0);
@@ -562,7 +562,7 @@ namespace ZALNENOR.Controls {
                 dv.RowFilter = filter;
             }
             _CurrentFilter = _CurrentDv.RowFilter;
-            if (Grid.Rows.Count >= Grid.Rows.Fixed) {
+            if (Grid.Rows.Count > Grid.Rows.Fixed) {
                 Grid.Select(1, 0);
             }
         }
@@ -594,6 +594,7 @@ namespace ZALNENOR.Controls {
         protected override void OnClosed(System.EventArgs e) {
             SetFocus();
             tbSearch.Text = string.Empty;
+            base.OnClosed(e);
         }
         
         private void btnOk_Click(object sender, System.EventArgs e) {

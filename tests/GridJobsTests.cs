@@ -313,18 +313,27 @@ namespace ZALNENOR.Controls.Tests
 			int rows = -1;
 			object first = null;
 			bool mcVisible = false;
+			int found = -1, literal = -1;
 			f.Shown += delegate
 			{
 				rows = grid.Rows.Count;
 				first = grid[1, "mc"];
 				mcVisible = grid.Cols["mc"].Visible && !grid.Cols["lb"].Visible;
 				f.DialogResult = DialogResult.Cancel;
+				// 给出的是DataTable时查找框也筛选网格；星号按字面查找，不当通配符
+				TextBox search = UiDriver.Find<TextBox>(f, "tbSearch");
+				search.Text = "v";
+				found = grid.Rows.Count;
+				search.Text = "v*";
+				literal = grid.Rows.Count;
 			};
-			f.Show(Codes().DefaultView);
+			f.Show(Codes());
 			f.Dispose();
 			Assert.AreEqual(grid.Rows.Fixed + 2, rows);
 			Assert.AreEqual("男", first);
 			Assert.IsTrue(mcVisible);
+			Assert.AreEqual(grid.Rows.Fixed + 1, found);
+			Assert.AreEqual(grid.Rows.Fixed, literal);
 		}
 
 		[Test]
