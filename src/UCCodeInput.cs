@@ -316,8 +316,11 @@ namespace ZALNENOR.Controls
 							{
 								_CurrentRecord=CurrentDv.Count-1;
 							}
-							base.Text=CurrentDv[_CurrentRecord][_McName].ToString();
-							base.Value=CurrentDv[_CurrentRecord][_BmName].ToString();
+							if(CurrentDv.Count > 0) 
+							{
+								base.Text=CurrentDv[_CurrentRecord][_McName].ToString();
+								base.Value=CurrentDv[_CurrentRecord][_BmName].ToString();
+							}
 						}
 					}
 					return true;
@@ -434,11 +437,11 @@ namespace ZALNENOR.Controls
 				String lb =  _lb.Substring(i,2);
 				if(i+4 > _lb.Length) 
 				{
-					Filter+="lb = '"+lb+"'";
+					Filter+=LbName+" = '"+lb+"'";
 				}
 				else 
 				{
-					Filter+="lb = '"+lb+"' or ";
+					Filter+=LbName+" = '"+lb+"' or ";
 				}
 			}
 			Filter=Filter.Insert(0,"(");
@@ -504,6 +507,10 @@ namespace ZALNENOR.Controls
 				{
 					filter=McName+"  ='"+Filter+"'";
 				}
+				if(_BmkDynamicFilter.Length>0) 
+				{
+					filter=filter+" and "+_BmkDynamicFilter;
+				}
 				_dr=this.CurrentDv.Table.Select(filter);
 				if(_dr.Length >= 1) 
 				{
@@ -529,6 +536,10 @@ namespace ZALNENOR.Controls
 					else 
 					{
 						filter=Filter ;
+					}
+					if(_BmkDynamicFilter.Length>0) 
+					{
+						filter=filter+" and "+_BmkDynamicFilter;
 					}
 					_dr=this.CurrentDv.Table.Select(filter);
 					if(_dr.Length==0) 
@@ -571,7 +582,7 @@ namespace ZALNENOR.Controls
 			else 
 			{
 				String lrm=TextToLrm(Filter);
-				String lrmfilter=lrm.Insert(lrm.Length,"%");
+				String lrmfilter=lrm.Replace("*","[*]").Replace("%","[%]")+"%";
 				if(BmkFilter.Length>0) 
 				{
 					filter=BmkFilter+" and "+ LrmName+" like '"+lrmfilter+"'";
@@ -729,7 +740,7 @@ namespace ZALNENOR.Controls
 			{
 				if(arrText[i].Trim().Length > 0) 
 				{
-					filterList.Add(string.Format(McName+" like '%{0}%'",arrText[i].Trim()));
+					filterList.Add(string.Format(McName+" like '%{0}%'",arrText[i].Trim().Replace("*","[*]").Replace("%","[%]")));
 				}
 			}
 

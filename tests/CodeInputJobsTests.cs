@@ -98,6 +98,17 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void ChineseNameKeepsToTheDynamicFilter()
+		{
+			UCCodeInput box = Box();
+			box.BmkDynamicFilter = "bm <> '130000'";
+			Type(box, "河北省");
+			Assert.AreEqual("", box.Value);
+			Type(box, "河北");
+			Assert.AreEqual("", box.Value);
+		}
+
+		[Test]
 		public void SpaceCyclesThroughMatches()
 		{
 			UCCodeInput box = Box();
@@ -111,6 +122,15 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void ShiftSpaceInAnEmptyCategoryLeavesTheBoxEmpty()
+		{
+			UCCodeInput box = Box();
+			box.BmkFilter = "9Z";
+			Key(box, Keys.Shift | Keys.Space);
+			Assert.AreEqual("", box.Text);
+		}
+
+		[Test]
 		public void UnknownCodeClearsValue()
 		{
 			UCCodeInput box = Box();
@@ -118,6 +138,11 @@ namespace ZALNENOR.Controls.Tests
 			Type(box, "zzz");
 			Assert.AreEqual("", box.Value);
 			Assert.AreEqual("", box.Text);
+			// 星号按字面查找，不当通配符
+			Type(box, "b*s");
+			Assert.AreEqual("", box.Value);
+			Type(box, "河*省");
+			Assert.AreEqual("", box.Value);
 		}
 
 		[Test]
