@@ -50,7 +50,7 @@ namespace ZALNENOR.Controls
                 if (str.Length > 1)
                 {
                     _ColumnFilter = str[0];
-                    _ColumnDynamicFilter = str[1];
+                    ColumnDynamicFilter = str[1];
                 }
             }
         }

@@ -138,8 +138,9 @@ namespace ZALNENOR.Controls
                 string txtString = TextToLrm(str);
 
                 // Only the leading ASCII run is used, and the appended % makes it a prefix match,
-                // so ab1 finds rows whose lrm starts with ab1.
-                string endString = txtString.Insert(txtString.Length, "%");
+                // so ab1 finds rows whose lrm starts with ab1; a * or % in the run is bracketed
+                // so that it matches itself.
+                string endString = txtString.Replace("*", "[*]").Replace("%", "[%]") + "%";
                 if (baseFilter.Length > 0)
                 {
                     filter = FormatFilter(baseFilter) + " and " + Common.SearchColumn.LrmName + " like '" + endString + "'";
@@ -209,7 +210,7 @@ namespace ZALNENOR.Controls
         {
             // Splits on single spaces and skips the empty pieces left by repeated spaces, so up
             // dow gives mc like '%up%' and mc like '%dow%'. Quotes are not escaped here, so
-            // callers pass text that is already escaped.
+            // callers pass text that is already escaped; a * or % is bracketed to match itself.
             if (text.Trim().Length == 0 || text == null)
             {
                 return string.Empty;
@@ -221,7 +222,7 @@ namespace ZALNENOR.Controls
             {
                 if (strValues[i].Trim().Length > 0)
                 {
-                    al.Add(string.Format(Common.SearchColumn.McName + " like '%{0}%'",strValues[i].Trim()));
+                    al.Add(string.Format(Common.SearchColumn.McName + " like '%{0}%'",strValues[i].Trim().Replace("*", "[*]").Replace("%", "[%]")));
                 }
             }
             string[] arrlist = new string[al.Count];

@@ -76,7 +76,7 @@ namespace ZALNENOR.Controls {
 		public char Separator
 		{
 			get {return this._Separator ;}
-			set {this._Separator = value;}
+			set {this._EditMask = this._EditMask.Replace(this._Separator, value); this._Separator = value;}
 		}
 		///<summary>
 		///拉丁码 列名
@@ -250,8 +250,9 @@ namespace ZALNENOR.Controls {
 							{
                                 if (!_F1Cancel)
                                 {
-                                    base.OnKeyDown(e); this._F1Cancel = false;
+                                    base.OnKeyDown(e);
                                 }
+                                this._F1Cancel = false;
 								this._PressEnterCount = 0 ;
 								return ;
 							}
@@ -638,7 +639,7 @@ namespace ZALNENOR.Controls {
 				{
 					this.Text = this.sbData.ToString() ;
 				}
-				this.sbData.Replace("_" , "") ;
+				this.sbData.Replace(this.Separator.ToString() , "") ;
 				this.UCControlEx.Value = this.sbData.ToString() ;
 			}
 		}
@@ -735,13 +736,17 @@ namespace ZALNENOR.Controls {
                 string stemp = strA.Substring(i,2);
                 if (i + 4 > strA.Length)
                 {
-                    sb .Append("lb = '" + stemp + "'");
+                    sb .Append(this.LbName + " = '" + stemp + "'");
                 }
                 else
                 {
-                    sb.Append("lb = '" + stemp + "'" + " or ");
+                    sb.Append(this.LbName + " = '" + stemp + "'" + " or ");
                 }
              }
+            if (sb.Length == 0)
+            {
+                sb.Append("1=1");
+            }
 
             sb.Insert(0 , "(") ;
             sb.Append(")");
@@ -861,7 +866,7 @@ namespace ZALNENOR.Controls {
 			{
 
 				string text2 = this.TextToLrm( text );
-				string str = text2.Insert (text2.Length , "%");
+				string str = text2.Replace("*", "[*]").Replace("%", "[%]") + "%";
 				if( this.BmkFilter.Length > 0 )
 				{
 					strFilter = this.BmkFilter +" and " + this.LrmName + " like '" + EscapeFilterValue(str) + "'"  ;
@@ -930,7 +935,7 @@ namespace ZALNENOR.Controls {
 			{
 				if( strs[i].Trim().Length > 0 )
 				{
-					al.Add(string.Format( this.McName + " like '%{0}%'" , EscapeFilterValue(strs[i].Trim())));
+					al.Add(string.Format( this.McName + " like '%{0}%'" , EscapeFilterValue(strs[i].Trim()).Replace("*", "[*]").Replace("%", "[%]")));
 				}
 			}
 			string[] strs_return = new string[al.Count];

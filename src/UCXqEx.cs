@@ -29,7 +29,7 @@ namespace ZALNENOR.Controls
             {
                 if (value != base.Value)
                 {
-                    this.SetValue(value.ToString());
+                    this.SetValue(value == null ? null : value.ToString());
                 }
             }
         }
@@ -79,8 +79,8 @@ namespace ZALNENOR.Controls
                 // 填充字符串
                 s = s.PadLeft(6, '0');
                 // 根据掩码插入格式字符
-                s = s.Insert(2, "_");
-                s = s.Insert(5, "_");
+                s = s.Insert(2, ((UCXq)this._UCControlEx).Separator.ToString());
+                s = s.Insert(5, ((UCXq)this._UCControlEx).Separator.ToString());
                 string s2 = string.Empty;
                 if (s != ((UCXq)this._UCControlEx).EditMask)
                 {

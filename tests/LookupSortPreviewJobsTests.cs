@@ -61,6 +61,19 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void XqMaskKeepsTheSeparatorItIsGiven()
+		{
+			XqProbe xq = Add(new XqProbe());
+			xq.Separator = '-';
+			xq.Enter();
+			xq.Type("120300");
+			Assert.AreEqual("12-03-00", xq.Text);
+			Assert.AreEqual("120300", xq.UCControlEx.Value);
+			xq.UCControlEx.Value = "010203";
+			Assert.AreEqual("01-02-03", xq.Text);
+		}
+
+		[Test]
 		public void XqLooksUpACodeByInitialsAndByName()
 		{
 			XqProbe xq = Add(new XqProbe());
@@ -107,6 +120,9 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual("死刑缓期二年执行", xq.Text);
 			Assert.AreEqual("02", xq.UCControlEx.Value);
 			xq.UCControlEx.Value = "";
+			Assert.AreEqual("", xq.Text);
+			xq.UCControlEx.Value = "02";
+			xq.UCControlEx.Value = null;
 			Assert.AreEqual("", xq.Text);
 			Assert.AreEqual("03_00_00", xq.UCControlEx.UCPaint("30000", ""));
 			Assert.AreEqual("", xq.UCControlEx.UCPaint("3a", ""));
@@ -172,6 +188,39 @@ namespace ZALNENOR.Controls.Tests
 			xq.Type("jy");
 			xq.Return();
 			Assert.AreEqual("11", xq.UCControlEx.Value);
+		}
+
+		[Test]
+		public void XqFiltersOnTheCategoryColumnItIsGiven()
+		{
+			DataTable t = Catalog();
+			t.Columns["lb"].ColumnName = "lx";
+			XqProbe xq = Add(new XqProbe());
+			xq.DataSource = t;
+			xq.LbName = "lx";
+			xq.BmkFilter = "2y";
+			xq.Enter();
+			xq.Type("jy");
+			xq.Return();
+			Assert.AreEqual("11", xq.UCControlEx.Value);
+		}
+
+		[Test]
+		public void XqAndSearchTakeAsteriskAndPercentAsText()
+		{
+			Assert.AreEqual(0, Common.Search(Catalog(), "y%x", "").Length);
+			Assert.AreEqual(0, Common.Search(Catalog(), "有*刑", "").Length);
+			XqProbe xq = Add(new XqProbe());
+			xq.DataSource = Catalog();
+			xq.Enter();
+			xq.Type("y");
+			// 粘贴进来的文字
+			xq.Text = "y%x";
+			xq.Return();
+			Assert.AreEqual("", xq.UCControlEx.Value);
+			xq.Text = "有*刑";
+			xq.Return();
+			Assert.AreEqual("", xq.UCControlEx.Value);
 		}
 
 		static DataTable SortColumns()
