@@ -54,10 +54,10 @@ namespace ZALNENOR.Controls
 			_UCControlEx = new UCComplexGridEx(this);
 			
 			this.DropDownForm = cdf;
-			// The removal only matches a delegate bound to this same instance, so each constructed
-			// instance leaves its own handler on the shared grid.
-			_Grid.KeyDown-= new System.Windows.Forms.KeyEventHandler(this._Grid_KeyDown);
-			_Grid.KeyDown += new System.Windows.Forms.KeyEventHandler(this._Grid_KeyDown);
+			// The handler is static, so the removal matches the one added by an earlier instance: the
+			// shared grid holds a single handler and no instance.
+			_Grid.KeyDown-= new System.Windows.Forms.KeyEventHandler(_Grid_KeyDown);
+			_Grid.KeyDown += new System.Windows.Forms.KeyEventHandler(_Grid_KeyDown);
 		}
  
 		protected override void OnEnter(EventArgs e)
@@ -69,7 +69,10 @@ namespace ZALNENOR.Controls
 		protected override void OnGotFocus(EventArgs e)
 		{
 			base.OnGotFocus (e);
-			this.OpenDropDown();
+			// Focus coming back from the drop-down this control opened last does not reopen it;
+			// entering the control opens it through OnEnter.
+			if(this.DropDownForm.OwnerControl != this)
+				this.OpenDropDown();
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -89,7 +92,8 @@ namespace ZALNENOR.Controls
 			// Empty rows are removed before SetValue so they cannot contribute to the joined text.
 			DelEmptyRow();
 			SetValue();
-			this.OnKeyDown(new KeyEventArgs(Keys.Tab  ));
+			// Past this class's OnKeyDown, which drops Tab, to the KeyDown subscribers.
+			base.OnKeyDown(new KeyEventArgs(Keys.Tab  ));
 			
 		}
 
@@ -358,7 +362,7 @@ namespace ZALNENOR.Controls
 			return builder.ToString();
 		}
 
-		private void _Grid_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private static void _Grid_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 		}
 	}

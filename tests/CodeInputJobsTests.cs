@@ -305,6 +305,9 @@ namespace ZALNENOR.Controls.Tests
 			OpenAndEdit(box, Entries("A01"), 1);
 			Close(box);
 			Assert.IsTrue(box.Focused);
+			// 窗口管理器随后把焦点还给控件：下拉网格不再打开
+			UiDriver.Call(box, "OnGotFocus", EventArgs.Empty);
+			Assert.IsFalse(box.DropDownForm.Visible);
 			Control button = box.Controls[0];
 			Point p = button.PointToScreen(new Point(button.Width / 2, button.Height / 2));
 			UiDriver.XInput("mousemove " + p.X + " " + p.Y + " click 1", () => Control.MouseButtons == MouseButtons.None && box.DropDownForm.Visible);
@@ -326,6 +329,31 @@ namespace ZALNENOR.Controls.Tests
 			Close(two);
 			Assert.AreEqual("C03,M5", two.Text);
 			Assert.AreEqual("B02", first.Rows[1]["dm"]);
+		}
+
+		/// <summary>
+		/// 建立并释放n个控件，返回它们的弱引用
+		/// </summary>
+		private static WeakReference[] Disposed(int n)
+		{
+			WeakReference[] refs = new WeakReference[n];
+			for(int i = 0; i < n; i++)
+			{
+				UCComplexGrid box = new UCComplexGrid();
+				box.Dispose();
+				refs[i] = new WeakReference(box);
+			}
+			return refs;
+		}
+
+		[Test]
+		public void DisposedBoxesAreNotHeldByTheSharedGrid()
+		{
+			WeakReference[] refs = Disposed(5);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			GC.Collect();
+			Assert.IsFalse(Array.Exists(refs, r => r.IsAlive));
 		}
 
 		[Test]
