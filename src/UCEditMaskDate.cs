@@ -217,7 +217,7 @@ namespace ZALNENOR.Controls
                     #region
                     if (!this.ReadOnly)
                     {
-                        if (this.Text.Substring(this.SelectionStart, 1) == Separator.ToString())
+                        if (this.SelectionStart < this.Text.Length && this.Text.Substring(this.SelectionStart, 1) == Separator.ToString())
                         {
                             this.ClearSelectText();
                             return true;
@@ -1016,12 +1016,12 @@ namespace ZALNENOR.Controls
         {
             try
             {
-                if (month <= 0 || month > 12) return 32;
+                if (month <= 0 || month > 12) return 31;
                 return System.DateTime.DaysInMonth(year, month);
             }
             catch
             {
-                return 32;
+                return 31;
             }
         }
 
@@ -1098,7 +1098,7 @@ namespace ZALNENOR.Controls
                 else if (date.Length == 4)
                 {
                     date = date.Insert(2, Separator.ToString());
-                    return date.Insert(0,this.BeforeYear);
+                    return date.Insert(0, int.Parse(date.Substring(0, 2)) > DateLimit ? "19" : "20");
                 }
             }
             else if (this.DateType == Datetype.ShortYearMonthDay)
@@ -1113,7 +1113,7 @@ namespace ZALNENOR.Controls
                 {
                     date = date.Insert(2, Separator.ToString());
                     date = date.Insert(5, Separator.ToString());
-                    return date.Insert(0, this.BeforeYear); 
+                    return date.Insert(0, int.Parse(date.Substring(0, 2)) > DateLimit ? "19" : "20");
                 }
                     
             }

@@ -49,6 +49,7 @@ namespace ZALNENOR.Controls
 
 		private void mc_DateSelected(object sender, System.Windows.Forms.DateRangeEventArgs e)
 		{
+			this.Text = e.Start.ToString("yyyyMMdd");
 			mc.Hide();
 		}
 

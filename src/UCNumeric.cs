@@ -63,7 +63,7 @@ namespace ZALNENOR.Controls
 				}
 				try
 				{
-					decimal d=decimal.Parse(this.Text);
+					decimal d=decimal.Parse(this.Text.Remove(this.SelectionStart,this.SelectionLength).Insert(this.SelectionStart,e.KeyChar.ToString()));
 					if( d<Minimum ||
 						d>Maximum)
 					{
@@ -115,6 +115,13 @@ namespace ZALNENOR.Controls
 		protected override void OnTextChanged(EventArgs e)
 		{
 			UCControlEx.Text=this.Text;
+			base.OnTextChanged(e);
+		}
+		/// <summary>
+		/// 值不随输入改变，回车或离开时由UpdateText取得
+		/// </summary>
+		protected override void SetValue(string text)
+		{
 		}
 		public override void SetText(string _value)
 		{
@@ -190,11 +197,11 @@ namespace ZALNENOR.Controls
 			}
 			set
 			{
+				_Minimum=value;
 				if(_Minimum>_Maximum)
 				{
 					_Minimum=_Maximum;
 				}
-				_Minimum=value;
 			}
 		}
 		#endregion

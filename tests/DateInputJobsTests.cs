@@ -54,6 +54,10 @@ namespace ZALNENOR.Controls.Tests
 				}
 				Assert.AreEqual("2023.04.15", m.Text);
 				Assert.AreEqual("20230415", m.UCControlEx.Value);
+				// 光标在末尾时按Delete
+				UiDriver.CmdKey(m, Keys.End);
+				Assert.IsTrue(UiDriver.CmdKey(m, Keys.Delete));
+				Assert.AreEqual("23.04.15", m.Text);
 			}
 		}
 
@@ -108,6 +112,12 @@ namespace ZALNENOR.Controls.Tests
 				bt.PerformClick();
 				Application.DoEvents();
 				Assert.IsFalse(mc.Visible);
+				// 在日历上选一天
+				bt.PerformClick();
+				DateTime day = new DateTime(2024, 2, 29);
+				UiDriver.Call(mc, "OnDateSelected", new DateRangeEventArgs(day, day));
+				Assert.IsFalse(mc.Visible);
+				Assert.AreEqual("20240229", m.Text);
 			}
 		}
 
@@ -157,8 +167,11 @@ namespace ZALNENOR.Controls.Tests
 			UCNumeric n = new UCNumeric();
 			using (UiDriver.Show(n))
 			{
+				int changes = 0;
+				n.TextChanged += delegate { changes++; };
 				n.DataLength("5,2");
 				n.Text = "12";
+				Assert.AreEqual(1, changes);
 				n.SelectionStart = 2;
 				Assert.IsTrue(UiDriver.Press(n, 'a'));
 				Assert.IsFalse(UiDriver.Press(n, '5'));
