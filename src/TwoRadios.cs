@@ -25,8 +25,8 @@ namespace ZALNENOR.Controls
 		private System.Windows.Forms.GroupBox gbtj;
 		private string _Parameter = string.Empty; 
  		/// <summary>
- 		/// Starts at "0". The setter ignores a value equal to the current one, so only assigning a
- 		/// different string changes which button is checked.
+ 		/// Starts at "0", with rdQB checked to match. The setter ignores a value equal to the
+ 		/// current one, so only assigning a different string changes which button is checked.
  		/// </summary>
  		private string _SelectedObject = "0";
  
@@ -183,6 +183,7 @@ namespace ZALNENOR.Controls
 			// 
 			// rdQB
 			// 
+			this.rdQB.Checked = true;
 			this.rdQB.Location = new System.Drawing.Point(16, 16);
 			this.rdQB.Name = "rdQB";
 			this.rdQB.Size = new System.Drawing.Size(98, 24);

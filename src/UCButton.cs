@@ -1,7 +1,7 @@
 /*
  * Button that implements IControlEx by attaching a plain UCControlEx helper, so it gets the shared
- * colour, value and key-event handling. UCButtonEx replaces that helper with a UCButtonControlEx,
- * which adds nothing beyond the base helper.
+ * colour, value and key-event handling. UCButtonEx attaches a UCButtonControlEx instead, which
+ * adds nothing beyond the base helper.
  */
 using System.ComponentModel;
 using System.Drawing;
@@ -32,8 +32,12 @@ namespace ZALNENOR.Controls
 			InitializeComponent();
 
 			// Created after InitializeComponent, because the helper reads the button's BackColor
-			// and hooks its events.
-			_UCControlEx = new UCControlEx(this);
+			// and hooks its events. UCButtonEx creates its own helper instead, so that only one
+			// helper hooks them.
+			if(!(this is UCButtonEx))
+			{
+				_UCControlEx = new UCControlEx(this);
+			}
  		}
 
 		/// <summary>
@@ -93,9 +97,8 @@ namespace ZALNENOR.Controls
 	{
 		public UCButtonEx()
 		{
-			// The base constructor has already created a UCControlEx that hooked this button's
-			// events. This second helper hooks them again, so both sets of handlers stay attached,
-			// while UCControlEx returns only the new helper.
+			// The base constructor has left the helper to this constructor, so this is the only
+			// helper that hooks the button's events.
 			this._UCControlEx = new UCButtonControlEx(this);
 		}
 	}

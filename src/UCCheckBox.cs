@@ -8,7 +8,7 @@ namespace ZALNENOR.Controls
 {
     [ToolboxBitmap (typeof(CheckBox))]
 	[DefaultProperty("Value")]
-	[DefaultEvent("CheckChanged")]
+	[DefaultEvent("CheckedChanged")]
 	public class UCCheckBox : CheckBox,IControlEx
 	{
 		protected UCCheckBoxEx _UCControlEx;

@@ -28,7 +28,7 @@ namespace ZALNENOR.Controls
 				if(base.Value!=value)
 				{
 					base.Value=value;
-					checkbox.Checked=Common.UCTrim(value.ToString()).Equals(Common.UCTrim(checkbox.TrueValue.ToString()));
+					checkbox.Checked=Common.UCTrim(Convert.ToString(value)).Equals(Common.UCTrim(checkbox.TrueValue.ToString()));
 				}
 			}
 		}

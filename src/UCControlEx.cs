@@ -104,10 +104,9 @@ namespace ZALNENOR.Controls
 			}
 			set
 			{
- 				// != on object compares references. Assigning the integer 5 twice boxes two
- 				// separate objects, so ValueChanged fires both times. Equal strings held in
- 				// different instances also count as a change.
- 				if(_Value != value)
+ 				// Compared with Equals, so assigning the integer 5 twice, or an equal string held in
+ 				// another instance, is no change and raises no ValueChanged.
+ 				if(!object.Equals(_Value, value))
 				{
 					// OldValue is updated before the event is raised, so handlers can read both
 					// the previous and the new value.

@@ -189,6 +189,9 @@ namespace ZALNENOR.Controls.Tests
 				Assert.IsFalse(cb.Checked);
 				cb.UCControlEx.Value = " 1 ";
 				Assert.IsTrue(cb.Checked);
+				// 清空表单时值为null
+				cb.UCControlEx.Value = null;
+				Assert.IsFalse(cb.Checked);
 				Assert.AreEqual("是", cb.UCControlEx.UCPaint("1", null));
 				Assert.AreEqual("否", cb.UCControlEx.UCPaint("", null));
 				cb.UCControlEx.UCReadOnly = true;
@@ -240,7 +243,8 @@ namespace ZALNENOR.Controls.Tests
 		public void ColoursOnEnterAndEnabled()
 		{
 			UCTextBox tb = new UCTextBox();
-			using (UiDriver.Show(tb))
+			UCButtonEx bt = new UCButtonEx();
+			using (UiDriver.Show(tb, bt))
 			{
 				UCControlEx ex = tb.UCControlEx;
 				Color normal = ex.UCNormalBackColor;
@@ -254,6 +258,11 @@ namespace ZALNENOR.Controls.Tests
 				Assert.AreEqual(SystemColors.Control, tb.BackColor);
 				tb.Enabled = true;
 				Assert.AreEqual(normal, tb.BackColor);
+				// 扩展按钮进入时取它的辅助对象所设的正常色
+				bt.UCControlEx.UCNormalBackColor = Color.Blue;
+				bt.UCControlEx.UCBackColor = bt.UCControlEx.UCErrorBackColor;
+				UiDriver.Call(bt, "OnEnter", EventArgs.Empty);
+				Assert.AreEqual(Color.Blue, bt.BackColor);
 			}
 		}
 
@@ -426,6 +435,9 @@ namespace ZALNENOR.Controls.Tests
 			TwoRadios tr = new TwoRadios();
 			using (UiDriver.Show(tr))
 			{
+				// 默认选择0时第一个按钮选中
+				tr.SelectedObject = "0";
+				Assert.IsTrue(UiDriver.Find<RadioButton>(tr, "rdQB").Checked);
 				int raised = 0;
 				tr.UCCheckChanged += delegate { raised++; };
 				UiDriver.Find<RadioButton>(tr, "rdQT").PerformClick();
