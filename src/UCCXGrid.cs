@@ -10,6 +10,7 @@ namespace ZALNENOR.Controls
 	public class UCCXGrid : UCGridExt
 	{		
 		private ContextMenu cMenu;
+		private Font highlightFont=new Font("宋体",9,FontStyle.Bold);
 
 		public UCCXGrid()
 		{
@@ -32,7 +33,7 @@ namespace ZALNENOR.Controls
 
 		private void ContextMenuCopy(object sender, System.EventArgs e)
 		{
-			int colIndex = this.Cols[this.MouseCol].DataIndex;
+			int colIndex = this.MouseCol < 0 ? -1 : this.Cols[this.MouseCol].DataIndex;
 			if (colIndex<0) return;
 			if (this.BindingContext[this.DataSource].Count<=0) return;
 			DataRowView drv = (DataRowView)this.BindingContext[this.DataSource].Current;
@@ -114,17 +115,18 @@ namespace ZALNENOR.Controls
 			if(e.Button.CompareTo(MouseButtons.Right)==0)
 			{
 				this.Row=this.MouseRow;
-				cMenu.MenuItems[0].Text="复制["+this.Cols[this.MouseCol].Caption+"]";
+				if(this.MouseCol>=0)
+					cMenu.MenuItems[0].Text="复制["+this.Cols[this.MouseCol].Caption+"]";
 			}
 		}
 
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick (e);
-			if(this.MouseRow>=this.Rows.Fixed && Cols[this.MouseCol].Name.ToLower()==XMName.ToLower())
+			if(this.MouseRow>=this.Rows.Fixed && this.MouseCol>=0 && Cols[this.MouseCol].Name.ToLower()==XMName.ToLower())
 			{
-				string bh=this[this.MouseRow,BhName].ToString();
-				string xm=this[this.MouseRow,XMName].ToString();
+				string bh=Convert.ToString(this[this.MouseRow,BhName]);
+				string xm=Convert.ToString(this[this.MouseRow,XMName]);
 				OnAfterClicked(bh);
 			}
 		}
@@ -153,7 +155,7 @@ namespace ZALNENOR.Controls
 		protected override void OnEnterCell(EventArgs e)
 		{
 			base.OnEnterCell (e);
-			Styles.Highlight.Font=new Font("宋体",9,FontStyle.Bold);
+			Styles.Highlight.Font=highlightFont;
 			Styles.Highlight.ForeColor=SystemColors.WindowText;
 		}
 
@@ -206,9 +208,9 @@ namespace ZALNENOR.Controls
 					dv = ((DataTable)this.DataSource).DefaultView;	
 				DataRowView drv = (DataRowView)BindingContext[this.DataSource].Current;
 				
-				if(drv!=null && dv.Table.Columns.Contains("bh") && AfterClicked !=null)
+				if(drv!=null && dv.Table.Columns.Contains(BhName) && AfterClicked !=null)
 				{
-					AfterClicked(drv["bh"].ToString());
+					AfterClicked(drv[BhName].ToString());
 				}
 			}
 			catch(Exception)

@@ -142,7 +142,7 @@ namespace ZALNENOR.Controls
 				{
 					// Returns the mc column of the first match. Without a match, the code is
 					// returned as given.
-					return (string)dr[0]["mc"];
+					return dr[0]["mc"].ToString();
 				}
 				else
 				{

@@ -23,6 +23,7 @@ namespace ZALNENOR.Controls
 			{
 				e.Graphics.DrawString(this.Items[e.Index].ToString(),font,brush,e.Bounds,StringFormat.GenericDefault);
 			}
+			font.Dispose();
 		}
 	}
 }

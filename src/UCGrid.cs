@@ -166,6 +166,7 @@ namespace ZALNENOR.Controls
 			}
 			set
 			{
+				CustomColumns.Clear();
 				if (value != null)
 				{
 					System.Data.DataTable dt= null;
@@ -177,7 +178,6 @@ namespace ZALNENOR.Controls
 					{
 						dt = ((DataView)value).Table;
 					}
-					CustomColumns.Clear();
 					if (dt != null)
 					{
 						for (int i = 0;i<dt.Columns.Count;i++)
@@ -213,9 +213,13 @@ namespace ZALNENOR.Controls
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			base.OnKeyDown(e);
-			if (e.KeyData == Keys.Delete && this.AllowDelete)
+			if (e.KeyData == Keys.Delete && this.AllowDelete && this.Selection.TopRow >= this.Rows.Fixed)
 			{
 				this.Rows.Remove (this.Selection.TopRow);
+				if (this.Selection.TopRow < this.Rows.Fixed)
+				{
+					return;
+				}
 				if (!this.AllowEditing)
 				{
 					this.Rows[this.Selection.TopRow].Style = _SelectionStyle;

@@ -173,7 +173,10 @@ namespace ZALNENOR.Controls
                 PrintDocument pd = temp.PrintParameters.PrintDocument;
                 pd.Print();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         protected override void OnOwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
@@ -211,9 +214,9 @@ namespace ZALNENOR.Controls
                                     object bm = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
                                     e.Text = bm.ToString();
                                 }
-                                catch (Exception ex)
+                                catch
                                 {
-                                    MessageBox.Show(ex.Message);
+                                    //查码出错时照画编码,绘制中不弹消息框
                                 }
                             }
 
@@ -236,9 +239,9 @@ namespace ZALNENOR.Controls
                                     object bm = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
                                     e.Text = bm.ToString();
                                 }
-                                catch (Exception ex)
+                                catch
                                 {
-                                    MessageBox.Show(ex.Message);
+                                    //查码出错时照画编码,绘制中不弹消息框
                                 }
                             }
                             else
@@ -431,7 +434,7 @@ namespace ZALNENOR.Controls
                     //如果删除的是单一的单元格,则不执行删除操作。
                     if (!this.Selection.IsSingleCell)
                     {
-                        if (MessageBox.Show("是否要删除选定记录？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification) == DialogResult.Yes)
+                        if (MessageBox.Show(this, "是否要删除选定记录？", "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                         {
                             this.Delete();
                         }

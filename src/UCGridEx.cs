@@ -196,7 +196,7 @@ namespace ZALNENOR.Controls
 			set
 			{
 				base.UCReadOnly = value;
-				Grid.AllowEditing = value;
+				Grid.AllowEditing = !value;
 			}
 		}
 

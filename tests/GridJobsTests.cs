@@ -115,6 +115,24 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void CatalogWithoutKeyPaintsCodesWithoutMessageBoxes()
+		{
+			ProbeGrid g = ShowGrid(People());
+			((DataTable)g.UCBmk).PrimaryKey = null;
+			int boxes = 0;
+			EventHandler close = delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f.Modal) { boxes++; f.Close(); break; }
+			};
+			Application.Idle += close;
+			g.Refresh();
+			Application.Idle -= close;
+			Assert.AreEqual(0, boxes, "画格子时不弹消息框");
+			Assert.AreEqual("1", g.Painted["1,2"]);
+		}
+
+		[Test]
 		public void EditorControlWritesItsValueBackToTheRecord()
 		{
 			DataTable t = People();
@@ -130,6 +148,10 @@ namespace ZALNENOR.Controls.Tests
 			Application.DoEvents();
 			Assert.AreEqual("赵六", t.Rows[1]["name"]);
 			Assert.AreEqual("王五", t.Rows[2]["name"]);
+			// 只读网格的编辑控件也只读
+			g.UCControlEx.UCReadOnly = true;
+			g.ClickAt(1, 1);
+			Assert.IsTrue(((TextBox)editor).ReadOnly);
 		}
 
 		[Test]
@@ -178,6 +200,21 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(DataRowState.Deleted, t.Rows[1].RowState);
 			Assert.AreEqual(g.Rows.Fixed + 2, g.Rows.Count);
 			Assert.AreEqual("王五", g[2, "name"]);
+		}
+
+		[Test]
+		public void UCGridDeleteKeyRemovesRowsDownToNone()
+		{
+			UCGrid g = new UCGrid();
+			g.AllowDelete = true;
+			form.Controls.Add(g);
+			form.Show();
+			g.Rows.Count = 3;
+			g.Select(2, 1);
+			// 删末行、唯一行，再在空网格上按删除键
+			for (int i = 0; i < 3; i++)
+				UiDriver.Key(g, Keys.Delete);
+			Assert.AreEqual(1, g.Rows.Count);
 		}
 
 		[Test]
@@ -288,6 +325,27 @@ namespace ZALNENOR.Controls.Tests
 			g.SetFocus(2, 2);
 			UiDriver.Call(xm, "OnClick", EventArgs.Empty);
 			Assert.AreEqual("K-0502", bh);
+		}
+
+		[Test]
+		public void CxGridRightClickCopiesTheCellsColumnAndNothingOutsideColumns()
+		{
+			UCCXGrid g = new UCCXGrid();
+			g.ExtendLastCol = false;
+			g.Dock = DockStyle.Fill;
+			form.Controls.Add(g);
+			form.Show();
+			g.DataSource = People();
+			System.Drawing.Rectangle r = g.GetCellRect(2, 1);
+			UiDriver.Call(g, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, r.X + 5, r.Y + 5, 0));
+			Assert.AreEqual("复制[name]", g.ContextMenu.MenuItems[0].Text);
+			g.ContextMenu.MenuItems[0].PerformClick();
+			Assert.AreEqual("李四", Clipboard.GetText());
+			// 列外(无列)右击、复制、单击都不出错，也不复制
+			UiDriver.Call(g, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, g.ClientSize.Width - 5, r.Y + 5, 0));
+			g.ContextMenu.MenuItems[0].PerformClick();
+			UiDriver.Call(g, "OnClick", EventArgs.Empty);
+			Assert.AreEqual("李四", Clipboard.GetText());
 		}
 
 		[Test]
