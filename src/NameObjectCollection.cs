@@ -127,7 +127,7 @@ namespace ZALNENOR.Controls
 
 		/////////////////////////////////////////////////
 		// 线程安全的包装器
-		private class SynchronizedNameObjectCollection : NameObjectCollection 
+		private class SynchronizedNameObjectCollection : NameObjectCollection, ICollection
 		{
 			private NameObjectCollection _InnerCollection;
 			private Object _SyncRoot;
@@ -263,6 +263,19 @@ namespace ZALNENOR.Controls
 			{
 				lock(_SyncRoot)
 					return _InnerCollection.GetKeyByIndex(index);
+			}
+
+			// 枚举和复制的也是原集合的键，而不是包装器自己空的存储
+			public override IEnumerator GetEnumerator()
+			{
+				lock(_SyncRoot)
+					return _InnerCollection.GetEnumerator();
+			}
+
+			void ICollection.CopyTo(Array array, int index)
+			{
+				lock(_SyncRoot)
+					((ICollection)_InnerCollection).CopyTo(array, index);
 			}
 
 			/// <summary>

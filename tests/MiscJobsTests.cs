@@ -85,6 +85,13 @@ namespace ZALNENOR.Controls.Tests
 			Assert.AreEqual(new object[] { 11, 3, 4 }, c.Values);
 			Assert.AreEqual(3, s.Count);
 			Assert.AreEqual("d", s.GetKeyByIndex(2));
+			// 包装器的枚举和复制也是原集合的键
+			string keys = "";
+			foreach(string k in s) keys += k;
+			Assert.AreEqual("acd", keys);
+			string[] copied = new string[3];
+			((ICollection)s).CopyTo(copied, 0);
+			Assert.AreEqual(c.Keys, copied);
 			Assert.Throws<ArgumentNullException>(delegate { NameObjectCollection.Synchronized(null); });
 		}
 
