@@ -76,7 +76,9 @@ namespace ZALNENOR.Controls
 			// and table keep calling this object.
 			_ManagerBase.PositionChanged-=new EventHandler(_ManagerBase_PositionChanged);
 			_ManagerBase.CurrentChanged-=new EventHandler(_ManagerBase_CurrentChanged);
-			Current.DataView.Table.ColumnChanged-=new System.Data.DataColumnChangeEventHandler(Table_ColumnChanged);
+			// The table is reached through the bound column, since an emptied list has no Current.
+			if(_Column!=null)
+				_Column.Table.ColumnChanged-=new System.Data.DataColumnChangeEventHandler(Table_ColumnChanged);
 			_PD.RemoveValueChanged((object) _Owner.Owner, new System.EventHandler(this.OnValueChanged));
 		}
 
@@ -175,9 +177,12 @@ namespace ZALNENOR.Controls
 				}
 				else
 				{
-					// With no rows the property is reset from an empty string, which converts for
-					// a string property but throws for types such as int.
-					_PD.SetValue(_Owner.Owner,System.Convert.ChangeType("",_PD.PropertyType));
+					// With no rows the property is reset from an empty string, and a property of a
+					// value type such as int or bool, which no empty string converts to, to its default.
+					if(_PD.PropertyType.IsValueType)
+						_PD.SetValue(_Owner.Owner,Activator.CreateInstance(_PD.PropertyType));
+					else
+						_PD.SetValue(_Owner.Owner,System.Convert.ChangeType("",_PD.PropertyType));
 				}
 			}
 			catch(Exception e)

@@ -376,6 +376,29 @@ namespace ZALNENOR.Controls.Tests
 		}
 
 		[Test]
+		public void BoolPropertyBoundToAnEmptyTableIsFalseAndItsBindingIsReleased()
+		{
+			DataTable dt = new DataTable();
+			dt.Columns.Add("zt", typeof(bool));
+			UCTextBox tb = new UCTextBox();
+			using (UiDriver.Show(tb))
+			{
+				tb.UCControlEx.UCReadOnly = true;
+				tb.UCControlEx.UCDataBindings("UCReadOnly", dt, "zt");
+				Assert.IsFalse(tb.UCControlEx.UCReadOnly);
+				dt.Rows.Add(new object[] { true });
+				Assert.IsTrue(tb.UCControlEx.UCReadOnly);
+				// 表又空了时解除绑定，之后表的改变不再传到控件
+				dt.Rows.Clear();
+				tb.UCControlEx.UCRemoveDataBindings();
+				tb.UCControlEx.UCReadOnly = true;
+				dt.Rows.Add(new object[] { true });
+				dt.Rows[0]["zt"] = false;
+				Assert.IsTrue(tb.UCControlEx.UCReadOnly);
+			}
+		}
+
+		[Test]
 		public void DateValueIsThePickersDateAndIsBound()
 		{
 			DataTable dt = new DataTable();
