@@ -64,10 +64,12 @@ namespace ZALNENOR.Controls
 			if(folder!="")
 			{
 
-				foreach(TreeNode t in this.Nodes)
+				// 在各盘符节点中按真实路径查找
+				foreach(TreeNode t in tnRootNode.Nodes)
 				{
-					if(t.FullPath.ToString().Equals(folder))
+					if(pathFilter(this.GetFullPath(t)).Equals(folder))
 					{
+						this.SelectedNode = t;
 						t.Expand();
 						break;
 					}
@@ -321,6 +323,8 @@ namespace ZALNENOR.Controls
 				// Drops the root text and its separator, five characters: 我的电脑\D:\ becomes D:\.
 				// The root node itself, four characters long, is returned unchanged.
 				string strFullPath2 = strFullPath.Substring(5);
+				//去除盘符前的文字,如软盘的"软盘 A:\"为"A:\"
+				strFullPath2 = strFullPath2.Substring(strFullPath2.IndexOf(":",0)-1);
 				return strFullPath2;
 			}
 			return strFullPath;

@@ -452,6 +452,27 @@ namespace ZALNENOR.Controls.Tests
 			}
 		}
 
+		class TwoDrives : DirectoryBox
+		{
+			protected override string[] UCGetFixDrivers() { return new string[] { @"A:\", @"Q:\" }; }
+		}
+
+		[Test]
+		public void DirectoryBoxGivesAndTakesTheDrivePathOfANode()
+		{
+			TwoDrives box = new TwoDrives();
+			using (UiDriver.Show(box))
+			{
+				// 两个驱动器都没有盘，选中时关掉“插入磁盘”的提示
+				UiDriver.WhenShown<Form>(delegate(Form f) { f.Close(); });
+				box.SelectedNode = box.Nodes[0].Nodes[0];
+				Assert.AreEqual(@"A:\", box.CurrentDir);
+				UiDriver.WhenShown<Form>(delegate(Form f) { f.Close(); });
+				box.CurrentDir = @"Q:\";
+				Assert.AreSame(box.Nodes[0].Nodes[1], box.SelectedNode);
+			}
+		}
+
 		[Test]
 		public void TwoRadiosReturnTheClickedChoice()
 		{
