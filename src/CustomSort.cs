@@ -163,6 +163,9 @@ namespace ZALNENOR.Controls
         {
             set
             {
+                //先取消对原数据表的删除事件
+                if (_DefaultSource != null)
+                    _DefaultSource.RowDeleting -= new DataRowChangeEventHandler(_DefaultSource_RowDeleting);
                 if (value != null)
                 {
                     if (value is DataTable)
@@ -335,7 +338,7 @@ namespace ZALNENOR.Controls
 
         private void SetDropDownSource(object sender)
         {
-            if (sender is ComboBox && ((ComboBox)sender).DataSource == null)
+            if (sender is ComboBox && ((ComboBox)sender).DataSource != _DefaultSource)
             {
                 _DefaultSource.DefaultView.Sort = Sxm;
                 ((ComboBox)sender).DataSource = _DefaultSource;
@@ -469,6 +472,8 @@ namespace ZALNENOR.Controls
                 {
                     components.Dispose();
                 }
+                if (_DefaultSource != null)
+                    _DefaultSource.RowDeleting -= new DataRowChangeEventHandler(_DefaultSource_RowDeleting);
             }
             base.Dispose(disposing);
         }

@@ -466,6 +466,7 @@ namespace ZALNENOR.Controls
 						CurrentControlName.Parent.Parent.Parent,false);
 				}
 				this.panFill.Controls.Remove(CurrentControlName.Parent.Parent.Parent);
+				CurrentControlName.Parent.Parent.Parent.Dispose();
 				if(CurrentControls != null) 
 				{
 					((CustomSort)CurrentControls).Sort1Text.Focus();

@@ -40,6 +40,8 @@ namespace ZALNENOR.Controls
 			format.SetMeasurableCharacterRanges(cRanges);
 			characterRegions = graphics.MeasureCharacterRanges(text, font, r, format);
 			rText = Rectangle.Round(characterRegions[0].GetBounds(graphics));
+			characterRegions[0].Dispose();
+			format.Dispose();
 			return new Size(rText.Width, rText.Height);
 		}
 

@@ -44,6 +44,11 @@ namespace ZALNENOR.Controls
 				{
 					components.Dispose();
 				}
+				backBrush.Dispose();
+				borderBrush.Dispose();
+				ShadowBrush.Dispose();
+				if(_Bitmap!=null)
+					_Bitmap.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -69,7 +74,7 @@ namespace ZALNENOR.Controls
 		{
 			if(_Bitmap!=null)
 			{
-				_Bitmap.RotateFlip(RotateFlipType.Rotate90FlipX);
+				_Bitmap.RotateFlip(RotateFlipType.Rotate90FlipNone);
 				_X=_Y=0;
 				this.Invalidate();
 				if(PicturePositionChanged!=null)
@@ -152,6 +157,7 @@ namespace ZALNENOR.Controls
 				e.Graphics.SetClip(rgn,CombineMode.Replace);
 
 				e.Graphics.FillRectangle(backBrush,this.ClientRectangle);
+				rgn.Dispose();
 			}
 			else
 			{

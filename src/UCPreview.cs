@@ -46,6 +46,8 @@ namespace ZALNENOR.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+                _PrintController.DisposeBitmap();
             base.Dispose(disposing);
         }
 
