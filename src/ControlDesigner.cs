@@ -51,6 +51,8 @@ namespace ZALNENOR.Controls
         {
             CustomPropertyDesigner dlf = new CustomPropertyDesigner(this.Control);
             dlf.ShowDialog();
+
+            dlf.Dispose();
         }
     }
 

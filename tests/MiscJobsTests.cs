@@ -257,16 +257,17 @@ namespace ZALNENOR.Controls.Tests
 				Verb(verbs, "关于UCGrid").Invoke();
 				Assert.IsTrue(about);
 				CustomPropertyDesigner opened = null;
+				object shown = null;
 				UiDriver.WhenShown<CustomPropertyDesigner>(delegate(CustomPropertyDesigner f)
 				{
 					opened = f;
+					shown = UiDriver.Find<PropertyGrid>(f, "pgColumns").SelectedObject;
 					((Button)f.AcceptButton).PerformClick();
 				});
 				Verb(verbs, "UCGrid属性设计器").Invoke();
 				Assert.IsFalse(opened.Visible);
-				Assert.AreSame(grid.CustomColumns, UiDriver.Find<PropertyGrid>(opened, "pgColumns").SelectedObject);
+				Assert.AreSame(grid.CustomColumns, shown);
 				Assert.AreEqual(4, grid.CustomColumns.Count);
-				opened.Dispose();
 			}
 		}
 
