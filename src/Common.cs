@@ -44,6 +44,15 @@ namespace ZALNENOR.Controls
             }
             return str.Trim().Length;
         }
+        /// <summary>
+        /// like模式中的*和%加方括号，按字面匹配而不当通配符
+        /// </summary>
+        /// <param name="str"></param>
+        /// <returns></returns>
+        public static string LikeText(string str)
+        {
+            return str.Replace("*", "[*]").Replace("%", "[%]");
+        }
 
         public class SearchColumn
         {
@@ -140,7 +149,7 @@ namespace ZALNENOR.Controls
                 // Only the leading ASCII run is used, and the appended % makes it a prefix match,
                 // so ab1 finds rows whose lrm starts with ab1; a * or % in the run is bracketed
                 // so that it matches itself.
-                string endString = txtString.Replace("*", "[*]").Replace("%", "[%]") + "%";
+                string endString = LikeText(txtString) + "%";
                 if (baseFilter.Length > 0)
                 {
                     filter = FormatFilter(baseFilter) + " and " + Common.SearchColumn.LrmName + " like '" + endString + "'";
@@ -222,7 +231,7 @@ namespace ZALNENOR.Controls
             {
                 if (strValues[i].Trim().Length > 0)
                 {
-                    al.Add(string.Format(Common.SearchColumn.McName + " like '%{0}%'",strValues[i].Trim().Replace("*", "[*]").Replace("%", "[%]")));
+                    al.Add(string.Format(Common.SearchColumn.McName + " like '%{0}%'",LikeText(strValues[i].Trim())));
                 }
             }
             string[] arrlist = new string[al.Count];

@@ -467,7 +467,7 @@ namespace ZALNENOR.Controls {
                 return;
             }
 
-            code = code.Replace("'", "''").Replace("*", "[*]").Replace("%", "[%]");
+            code = Common.LikeText(code.Replace("'", "''"));
             string codeLrm = code.Insert(code.Length, "%");
             string codeBm = codeLrm.Insert(0, "%");
 

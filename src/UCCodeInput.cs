@@ -582,7 +582,7 @@ namespace ZALNENOR.Controls
 			else 
 			{
 				String lrm=TextToLrm(Filter);
-				String lrmfilter=lrm.Replace("*","[*]").Replace("%","[%]")+"%";
+				String lrmfilter=Common.LikeText(lrm)+"%";
 				if(BmkFilter.Length>0) 
 				{
 					filter=BmkFilter+" and "+ LrmName+" like '"+lrmfilter+"'";
@@ -740,7 +740,7 @@ namespace ZALNENOR.Controls
 			{
 				if(arrText[i].Trim().Length > 0) 
 				{
-					filterList.Add(string.Format(McName+" like '%{0}%'",arrText[i].Trim().Replace("*","[*]").Replace("%","[%]")));
+					filterList.Add(string.Format(McName+" like '%{0}%'",Common.LikeText(arrText[i].Trim())));
 				}
 			}
 

@@ -866,7 +866,7 @@ namespace ZALNENOR.Controls {
 			{
 
 				string text2 = this.TextToLrm( text );
-				string str = text2.Replace("*", "[*]").Replace("%", "[%]") + "%";
+				string str = Common.LikeText(text2) + "%";
 				if( this.BmkFilter.Length > 0 )
 				{
 					strFilter = this.BmkFilter +" and " + this.LrmName + " like '" + EscapeFilterValue(str) + "'"  ;
@@ -935,7 +935,7 @@ namespace ZALNENOR.Controls {
 			{
 				if( strs[i].Trim().Length > 0 )
 				{
-					al.Add(string.Format( this.McName + " like '%{0}%'" , EscapeFilterValue(strs[i].Trim()).Replace("*", "[*]").Replace("%", "[%]")));
+					al.Add(string.Format( this.McName + " like '%{0}%'" , Common.LikeText(EscapeFilterValue(strs[i].Trim()))));
 				}
 			}
 			string[] strs_return = new string[al.Count];
