@@ -180,7 +180,7 @@ namespace ZALNENOR.Controls
             {
                 if (sbData[startPo] != Separator)
                 {
-                    sbData[startPo] = (char)('0');
+                    sbData[startPo] = '0';
                 }
 
                 startPo += 1;
@@ -199,8 +199,7 @@ namespace ZALNENOR.Controls
             {
                 if (!this.ReadOnly && this.Text.Length > EditMask.Length)
                 {
-                    string guid = this.Text.Remove(0, 2);
-                    this.Text = guid;
+                    this.Text = this.Text.Remove(0, 2);
                 }
             }
 
@@ -311,8 +310,7 @@ namespace ZALNENOR.Controls
         {
             if (this.Text.Length > EditMask.Length && !ReadOnly)
             {
-                string guid = this.Text.Remove(0, 2);
-                this.Text = guid;
+                this.Text = this.Text.Remove(0, 2);
             }
             base.OnMouseDown(e);
             this.AdjustPoint(true);
