@@ -562,8 +562,8 @@ namespace ZALNENOR.Controls
                     }
                     else
                     {
-                        string tempYear = this.Text.Substring(6, 1);
-                        if (int.Parse(tempYear) > 2)
+                        string tempMonth = this.Text.Substring(6, 1);
+                        if (int.Parse(tempMonth) > 2)
                         {
                             this.Text = this.Text.Remove(6, 1);
                             this.Text = this.Text.Insert(6, "0");
@@ -572,8 +572,8 @@ namespace ZALNENOR.Controls
                 }
                 else if (this.SelectionStart == 6)
                 {
-                    string tempYear = this.Text.Substring(5, 1);
-                    if (int.Parse(tempYear) == 1)
+                    string tempMonth = this.Text.Substring(5, 1);
+                    if (int.Parse(tempMonth) == 1)
                     {
                         if (keyData > '2')
                         {
@@ -694,9 +694,9 @@ namespace ZALNENOR.Controls
                     {
                         this.Text = this.Text.Remove(0, 2);
                         this.Text = this.Text.Insert(0, "0" + keyData.ToString());
-                        string guid = this.Text.Substring(3, 2);
+                        string dayText = this.Text.Substring(3, 2);
                         int maxDay = this.GetMaxDay(int.Parse(this.Year), int.Parse(this.Month));
-                        if (int.Parse(guid) > maxDay)
+                        if (int.Parse(dayText) > maxDay)
                         {
                             this.Text = this.Text.Remove(3, 2);
                             this.Text = this.Text.Insert(3, maxDay.ToString());
@@ -1033,18 +1033,18 @@ namespace ZALNENOR.Controls
             else
             {
                 date = date.Replace(Separator + "00", Separator + "01");
-                string guid = date.Replace(Separator.ToString(), string.Empty);
+                string digits = date.Replace(Separator.ToString(), string.Empty);
 
 
                 if ((date.Length == 5 && DateType == Datetype.ShortYearMonth) || (date.Length == 8 && this.DateType == Datetype.ShortYearMonthDay))
                 {
                     string strTempBeforeYear = BeforeYear;
                     this.Text = strTempBeforeYear + date;
-                    date = strTempBeforeYear + guid;
+                    date = strTempBeforeYear + digits;
                 }
                 else
                 {
-                    date = guid;
+                    date = digits;
                 }
 
                 this.UCControlEx.Value = date;
