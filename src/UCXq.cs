@@ -360,8 +360,7 @@ namespace ZALNENOR.Controls {
 					{
 						sbData.Insert(this.SelectionStart ,key.ToString() );
 					}
-					string data = this.sbData.ToString();
-					this.Text = data  ;
+					this.Text = this.sbData.ToString()  ;
 					this.SelectionStart = enter + 1 ;
 				}
 			}
@@ -722,9 +721,7 @@ namespace ZALNENOR.Controls {
                 return "" ;
             }
 			// xx|*** :xx 代表filter before '|' char.
-			string strFilter = filter ;
-
-			string[] strs = strFilter.Split('|') ;
+			string[] strs = filter.Split('|') ;
             string strA = strs[0];
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < strA.Length; i += 2)
