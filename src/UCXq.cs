@@ -862,8 +862,8 @@ namespace ZALNENOR.Controls {
 			else
 			{
 
-				string text2 = this.TextToLrm( text );
-				string str = Common.LikeText(text2) + "%";
+				string lrm = this.TextToLrm( text );
+				string str = Common.LikeText(lrm) + "%";
 				if( this.BmkFilter.Length > 0 )
 				{
 					strFilter = this.BmkFilter +" and " + this.LrmName + " like '" + EscapeFilterValue(str) + "'"  ;
@@ -878,11 +878,11 @@ namespace ZALNENOR.Controls {
 				{
 					if( this.BmkFilter.Length > 0 )
 					{
-						strFilter = this.BmkFilter +" and " + this.BmName + " = '" + EscapeFilterValue(text2) + "'"  ;
+						strFilter = this.BmkFilter +" and " + this.BmName + " = '" + EscapeFilterValue(lrm) + "'"  ;
 					}
 					else
 					{
-						strFilter =   this.BmName  + " = '" + EscapeFilterValue(text2) + "'"  ;
+						strFilter =   this.BmName  + " = '" + EscapeFilterValue(lrm) + "'"  ;
 					}
 					
 					drr = this.CurrentDv.Table.Select( strFilter  ) ;
