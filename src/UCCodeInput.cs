@@ -290,7 +290,7 @@ namespace ZALNENOR.Controls
 					return true;
 			
 			}
-			if((int)keyData == (int)(Keys.Shift | Keys.Space)) 
+			if(keyData == (Keys.Shift | Keys.Space)) 
 			{
 				
 					if(_Bmk!=null && base.SelectionStart == 0)
