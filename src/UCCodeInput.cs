@@ -358,8 +358,7 @@ namespace ZALNENOR.Controls
 					}
 					else 
 					{
-						System.Exception exe=new System.Exception("不支持此数据源!");
-						throw exe;
+						throw new System.Exception("不支持此数据源!");
 					}
 				}
 
@@ -770,8 +769,7 @@ namespace ZALNENOR.Controls
 				ShowFormType(_lb);
 				fm.BmCz = this.BmCz;
 				fm.LbFilter=this.BmkFilter;
-				DialogResult DlgResult = fm.Show(dv,F1FormType,this.Text);
-				if(DlgResult == DialogResult.OK) 
+				if(fm.Show(dv,F1FormType,this.Text) == DialogResult.OK) 
 				{
 					System.Windows.Forms.Application.DoEvents();	
 					this.Text= fm.CurrentMc;
