@@ -486,25 +486,25 @@ namespace ZALNENOR.Controls
 			{
 				return 0;
 			}
-			String Filter=code.Trim().ToLower();
-			Filter=Filter.Replace("[","");//care data
-			Filter=Filter.Replace("'","");//care data
-			if(Filter.Length == 0) 
+			String text=code.Trim().ToLower();
+			text=text.Replace("[","");//care data
+			text=text.Replace("'","");//care data
+			if(text.Length == 0) 
 			{
 				this.Text=String.Empty;
 				return 0;
 			}
-			char ch = Filter[0];
+			char ch = text[0];
 			String filter=String.Empty;
 			if(ch > 127) 
 			{
 				if(BmkFilter.Length>0) 
 				{
-					filter=BmkFilter+" and "+McName+"  ='"+Filter+"'";
+					filter=BmkFilter+" and "+McName+"  ='"+text+"'";
 				}
 				else 
 				{
-					filter=McName+"  ='"+Filter+"'";
+					filter=McName+"  ='"+text+"'";
 				}
 				if(_BmkDynamicFilter.Length>0) 
 				{
@@ -527,14 +527,14 @@ namespace ZALNENOR.Controls
 				}
 				else 
 				{
-					Filter=SpaceFind(Filter);
+					text=SpaceFind(text);
 					if(BmkFilter.Length>0) 
 					{
-						filter=BmkFilter+" and "+Filter;
+						filter=BmkFilter+" and "+text;
 					}
 					else 
 					{
-						filter=Filter ;
+						filter=text ;
 					}
 					if(_BmkDynamicFilter.Length>0) 
 					{
@@ -580,7 +580,7 @@ namespace ZALNENOR.Controls
 			}
 			else 
 			{
-				String lrm=TextToLrm(Filter);
+				String lrm=TextToLrm(text);
 				String lrmfilter=Common.LikeText(lrm)+"%";
 				if(BmkFilter.Length>0) 
 				{
@@ -676,15 +676,15 @@ namespace ZALNENOR.Controls
 			{
 				return 0;
 			}
-			String Filter=code.Trim().ToLower();
-			if(Filter.Length == 0) 
+			String text=code.Trim().ToLower();
+			if(text.Length == 0) 
 			{
 				base.Text=String.Empty;
 				return 0;
 			}
 			if(CurrentDv!=null) 
 			{
-				String escaped=Filter.Replace("'","''");
+				String escaped=text.Replace("'","''");
 				DataRow[] dr;
 				if(BmkFilter.Length>0) 
 				{
