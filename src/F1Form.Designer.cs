@@ -503,8 +503,7 @@ namespace ZALNENOR.Controls {
             if (!_AllowTextChanged) {
                 return;
             }
-            System.Data.DataView dv = this._CurrentDv;
-            this.searchDbText(this.tbSearch.Text.Trim(), dv, this._CurrentFilter);
+            this.searchDbText(this.tbSearch.Text.Trim(), this._CurrentDv, this._CurrentFilter);
             if (Grid.Rows.Count > 1)
                 Grid.Select(1, 0);
         }
