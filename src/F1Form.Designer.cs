@@ -23,7 +23,7 @@ namespace ZALNENOR.Controls {
         private F1Country fc = null;
 
         //监狱
-        private F1Prison fc1 = null;
+        private F1Prison fp = null;
 
         //下拉框附加项
         private string _DropDownAppendItem = "全国";
@@ -359,27 +359,27 @@ namespace ZALNENOR.Controls {
             }
 
             if (type == F1Type.Prison) {
-                if (fc1 == null) {
-                    fc1 = new F1Prison();
-                    this.panCondition.Controls.Add(fc1);
-                    fc1.Dock = DockStyle.Fill;
-                    fc1.rbjq.CheckedChanged += new EventHandler(rbjq_CheckedChanged);
-                    fc1.rbjy.CheckedChanged += new EventHandler(rbjy_CheckedChanged);
-                    fc1.rbjq.Click += new EventHandler(rbjq_Click);
-                    fc1.rbjy.Click += new EventHandler(rbjy_Click);
+                if (fp == null) {
+                    fp = new F1Prison();
+                    this.panCondition.Controls.Add(fp);
+                    fp.Dock = DockStyle.Fill;
+                    fp.rbjq.CheckedChanged += new EventHandler(rbjq_CheckedChanged);
+                    fp.rbjy.CheckedChanged += new EventHandler(rbjy_CheckedChanged);
+                    fp.rbjq.Click += new EventHandler(rbjq_Click);
+                    fp.rbjy.Click += new EventHandler(rbjy_Click);
                 }
                 this.panCondition.Height = 24;
-                fc1.BringToFront();
+                fp.BringToFront();
                 _DbDefaultValue = this._CurrentDv[0][this.BmName].ToString().ToLower();
                 if (_DbDefaultValue.Length == 1) {
-                    fc1.rbjq.Checked = true;
+                    fp.rbjq.Checked = true;
                     string filter = " and  len(" + this.BmName + ") = 1";
-                    rbChecked(fc1.rbjq, filter);
+                    rbChecked(fp.rbjq, filter);
                 }
                 else {
-                    fc1.rbjy.Checked = true;
+                    fp.rbjy.Checked = true;
                     string filter = " and  len(" + this.BmName + ") > 1";
-                    rbChecked(fc1.rbjy, filter);
+                    rbChecked(fp.rbjy, filter);
                 }
                 if (this.LbFilter != this._RowFilter) {
                     this._CurrentDv.RowFilter = this._RowFilter;
