@@ -63,7 +63,7 @@ namespace ZALNENOR.Controls
             {
                 // 返回名称值
                 base.Value = s;
-                ((UCXq)this._UCControlEx).Text = ((UCXq)this._UCControlEx).BMSearch(s, (string)((UCXq)this._UCControlEx).BmkFilter);
+                ((UCXq)this._UCControlEx).Text = ((UCXq)this._UCControlEx).BMSearch(s, ((UCXq)this._UCControlEx).BmkFilter);
                 return;
             }
             // 长度大于6,判断值中是否有字母,如果有则返回
