@@ -842,9 +842,9 @@ namespace ZALNENOR.Controls
         private void Sort1_SelectionChangeCommitted(object sender, System.EventArgs e)
         {
             SetFocus(Sort1Text);
-            string fbm = (string)((DataRowView)(Sort1.SelectedItem))[McName];
-            Object fbm1 = ((DataRowView)(Sort1.SelectedItem))[BmName];
-            if (fbm.Equals(Sort2Text.Text) && fbm.Length > 0)
+            string mc = (string)((DataRowView)(Sort1.SelectedItem))[McName];
+            Object bm = ((DataRowView)(Sort1.SelectedItem))[BmName];
+            if (mc.Equals(Sort2Text.Text) && mc.Length > 0)
             {
                 this.CurrentValue1 = string.Empty;
                 Sort1Text.Text = string.Empty;
@@ -852,8 +852,8 @@ namespace ZALNENOR.Controls
             }
             else
             {
-                this.CurrentValue1 = (string)fbm1;
-                Sort1Text.Text = fbm;
+                this.CurrentValue1 = (string)bm;
+                Sort1Text.Text = mc;
                 SetSortExp();
             }
             seltj1.Enabled = (Sort1Text.Text.Length == 0) ? false : true;
@@ -864,9 +864,9 @@ namespace ZALNENOR.Controls
         //第二个排序列1值变化
         private void Sort2_SelectionChangeCommitted(object sender, System.EventArgs e)
         {
-            string fbm = (string)((DataRowView)(Sort2.SelectedItem))[McName];
-            Object fbm1 = ((DataRowView)(Sort2.SelectedItem))[BmName];
-            if (fbm.Equals(Sort1Text.Text) && fbm.Length > 0)
+            string mc = (string)((DataRowView)(Sort2.SelectedItem))[McName];
+            Object bm = ((DataRowView)(Sort2.SelectedItem))[BmName];
+            if (mc.Equals(Sort1Text.Text) && mc.Length > 0)
             {
                 this.CurrentValue2 = string.Empty;
                 Sort2Text.Text = string.Empty;
@@ -874,8 +874,8 @@ namespace ZALNENOR.Controls
             }
             else
             {
-                this.CurrentValue2 = (string)fbm1;
-                Sort2Text.Text = fbm;
+                this.CurrentValue2 = (string)bm;
+                Sort2Text.Text = mc;
                 SetSortExp();
             }
 
