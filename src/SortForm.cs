@@ -24,7 +24,7 @@ namespace ZALNENOR.Controls
 		private string _DefaultValue2 = string.Empty;
 		private bool _Check1 = true;
         private bool _Check2 = true;
-		private Control CurrentControlName = null;
+		private Control CurrentControl = null;
 
 		//dataSource
 		private DataTable _SortDataSource = null;
@@ -452,24 +452,24 @@ namespace ZALNENOR.Controls
 			if(this.ControlsCount>1) 
 			{
 				//如果当前控件为空，默认第一个控件的值获得焦点
-				if(this.CurrentControlName == null) 
+				if(this.CurrentControl == null) 
 				{
 					this.ChangeControlsType(0).Sort1Text.Focus();
 				}
 								
-				Control CurrentControls = (Control)this.panFill.GetNextControl(
-					CurrentControlName.Parent.Parent.Parent,true);
-				if(CurrentControls == null) 
+				Control nextControl = (Control)this.panFill.GetNextControl(
+					CurrentControl.Parent.Parent.Parent,true);
+				if(nextControl == null) 
 				{
 				
-					CurrentControls = (Control)this.panFill.GetNextControl(
-						CurrentControlName.Parent.Parent.Parent,false);
+					nextControl = (Control)this.panFill.GetNextControl(
+						CurrentControl.Parent.Parent.Parent,false);
 				}
-				this.panFill.Controls.Remove(CurrentControlName.Parent.Parent.Parent);
-				CurrentControlName.Parent.Parent.Parent.Dispose();
-				if(CurrentControls != null) 
+				this.panFill.Controls.Remove(CurrentControl.Parent.Parent.Parent);
+				CurrentControl.Parent.Parent.Parent.Dispose();
+				if(nextControl != null) 
 				{
-					((CustomSort)CurrentControls).Sort1Text.Focus();
+					((CustomSort)nextControl).Sort1Text.Focus();
 				}
 
 				int nowControlValue = 0;
@@ -496,7 +496,7 @@ namespace ZALNENOR.Controls
 		private void UCSort1_GotFocus(object sender, System.EventArgs e)
 		{
 			//获取当前focus文本框１
-			CurrentControlName = (Control)sender;
+			CurrentControl = (Control)sender;
 		}
 
 		#region CreateDataSource
@@ -589,7 +589,7 @@ namespace ZALNENOR.Controls
 		//返回当前指针位置的customsort
 		private CustomSort CurrentCustomSort 
 		{
-			get{return (CustomSort)this.CurrentControlName.Parent.Parent.Parent;}
+			get{return (CustomSort)this.CurrentControl.Parent.Parent.Parent;}
 		}
 
 		//提示信息
@@ -607,7 +607,7 @@ namespace ZALNENOR.Controls
 		private void Sort1Text_GotFocus(object sender, System.EventArgs e)
 		{
 			object sc = ((TextBox)sender).Tag;
-			this.CurrentControlName = (ComboBox)sc;
+			this.CurrentControl = (ComboBox)sc;
 		}
 	}
 }
