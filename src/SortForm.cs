@@ -457,12 +457,12 @@ namespace ZALNENOR.Controls
 					this.ChangeControlsType(0).Sort1Text.Focus();
 				}
 								
-				Control nextControl = (Control)this.panFill.GetNextControl(
+				Control nextControl = this.panFill.GetNextControl(
 					CurrentControl.Parent.Parent.Parent,true);
 				if(nextControl == null) 
 				{
 				
-					nextControl = (Control)this.panFill.GetNextControl(
+					nextControl = this.panFill.GetNextControl(
 						CurrentControl.Parent.Parent.Parent,false);
 				}
 				this.panFill.Controls.Remove(CurrentControl.Parent.Parent.Parent);
