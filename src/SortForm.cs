@@ -606,8 +606,7 @@ namespace ZALNENOR.Controls
 
 		private void Sort1Text_GotFocus(object sender, System.EventArgs e)
 		{
-			object sc = ((TextBox)sender).Tag;
-			this.CurrentControl = (ComboBox)sc;
+			this.CurrentControl = (ComboBox)((TextBox)sender).Tag;
 		}
 	}
 }
