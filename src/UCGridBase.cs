@@ -100,15 +100,15 @@ namespace ZALNENOR.Controls
                     {
                         UCControlEx uc = ((IControlEx)CustomColumns[columnIndex].EditorControl).UCControlEx;
 
-                        object obj = this.tempGrid[r, c];
-                        if (obj != null)
+                        object cellValue = this.tempGrid[r, c];
+                        if (cellValue != null)
                         {
-                            object temp2 = BmToMc(
-                                (obj).ToString(),
+                            object mc = BmToMc(
+                                (cellValue).ToString(),
                                  CustomColumns[columnIndex].ColumnFilter, CustomColumns[columnIndex].ColumnDynamicFilter);
                             if (uc.ControlsType == Controlstype.UCCodeInput)
                             {
-                                this.tempGrid[r, c] = temp2;
+                                this.tempGrid[r, c] = mc;
                             }
                             else if (uc.ControlsType == Controlstype.UCXq)
                             {
@@ -116,7 +116,7 @@ namespace ZALNENOR.Controls
                                 {
                                     try
                                     {
-                                        this.tempGrid[r, c] = temp2;
+                                        this.tempGrid[r, c] = mc;
                                     }
                                     catch { }
                                 }
@@ -211,8 +211,8 @@ namespace ZALNENOR.Controls
                             {
                                 try
                                 {
-                                    object bm = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
-                                    e.Text = bm.ToString();
+                                    object mc = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
+                                    e.Text = mc.ToString();
                                 }
                                 catch
                                 {
@@ -236,8 +236,8 @@ namespace ZALNENOR.Controls
                             {
                                 try
                                 {
-                                    object bm = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
-                                    e.Text = bm.ToString();
+                                    object mc = BmToMc(this[e.Row, e.Col].ToString(), CustomColumns[colIndex].ColumnFilter, CustomColumns[colIndex].ColumnDynamicFilter);
+                                    e.Text = mc.ToString();
                                 }
                                 catch
                                 {
