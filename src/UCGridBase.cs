@@ -343,8 +343,7 @@ namespace ZALNENOR.Controls
                         uce.UCRemoveDataBindings();
                         if (uce.ControlsType == Controlstype.UCCodeInput)
                         {
-                            Control control = CustomColumns[colIndex].EditorControl;
-                            UCCodeInput ucTemp = (UCCodeInput)control;
+                            UCCodeInput ucTemp = (UCCodeInput)CustomColumns[colIndex].EditorControl;
                             if (ucTemp.DataSource == null)
                             {
                                 ucTemp.DataSource = UCBmk;
