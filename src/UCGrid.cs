@@ -93,8 +93,8 @@ namespace ZALNENOR.Controls
 				((TextBox)this.Editor).SelectionLength = 0;
 				if (!this.AllowEditing)
 				{
-					((Control)this.Editor).BackColor = _SelectionStyle.BackColor;
-					((Control)this.Editor).ForeColor = _SelectionStyle.ForeColor;
+					this.Editor.BackColor = _SelectionStyle.BackColor;
+					this.Editor.ForeColor = _SelectionStyle.ForeColor;
 					((TextBox)this.Editor).ReadOnly = true;
 					this.Rows[this.Row].Style = _SelectionStyle;
 				}
