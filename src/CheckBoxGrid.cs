@@ -67,18 +67,18 @@ namespace ZALNENOR.Controls
                 dtable.Columns.Add(new DataColumn(c.ColumnName,c.DataType,c.Expression,c.ColumnMapping));                        
             }
 
-            object[] temp = new object[dtable.Columns.Count];
-            temp[0] = false;
+            object[] values = new object[dtable.Columns.Count];
+            values[0] = false;
             foreach (DataRow drow in table.Rows)
             {
                
-                int temp2 = 1;
-                foreach (object obj in drow.ItemArray)
+                int col = 1;
+                foreach (object item in drow.ItemArray)
                 {
-                    temp[temp2] = obj;
-                    temp2++;
+                    values[col] = item;
+                    col++;
                 }
-                dtable.Rows.Add(temp);
+                dtable.Rows.Add(values);
             }        
             dtable.AcceptChanges();
             return dtable;
