@@ -38,8 +38,7 @@ namespace ZALNENOR.Controls
         {
             get
             {
-                Column o = this.collection[index];
-                return o.ColumnName;
+                return this.collection[index].ColumnName;
             }
         }
 
