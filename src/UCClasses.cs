@@ -18,15 +18,13 @@ namespace ZALNENOR.Controls
 			// base converter.
 			if (destType == typeof(string) && value is Column)
 			{  
-				Column TC = (Column)value;
-				return TC.ColumnName;  
+				return ((Column)value).ColumnName;  
 			}
 			else
 			{
 				if (value is Column)
 				{
-					Column TC = (Column)value;
-					return TC.EditorControl;  
+					return ((Column)value).EditorControl;  
 				} 
 			}
 			
