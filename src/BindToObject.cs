@@ -79,7 +79,7 @@ namespace ZALNENOR.Controls
 			// The table is reached through the bound column, since an emptied list has no Current.
 			if(_Column!=null)
 				_Column.Table.ColumnChanged-=new System.Data.DataColumnChangeEventHandler(Table_ColumnChanged);
-			_PD.RemoveValueChanged((object) _Owner.Owner, new System.EventHandler(this.OnValueChanged));
+			_PD.RemoveValueChanged(_Owner.Owner, new System.EventHandler(this.OnValueChanged));
 		}
 
 		/// <summary>
