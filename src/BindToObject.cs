@@ -89,11 +89,11 @@ namespace ZALNENOR.Controls
 		{
 			System.ComponentModel.PropertyDescriptorCollection propertyDescriptors = 
 					 System.ComponentModel.TypeDescriptor.GetProperties(_Owner.Owner);
-			System.ComponentModel.PropertyDescriptor list=
+			System.ComponentModel.PropertyDescriptor descriptor=
 					 propertyDescriptors.Find(_Owner.PropertyName,true);
-			if(list==null)
+			if(descriptor==null)
 				throw new System.Exception("property not find");
-			_PD=list;
+			_PD=descriptor;
 			// With no rows there is no Current to reach the table through, so SetDataValue looks
 			// up the column and hooks ColumnChanged later.
 			if(_ManagerBase.Count>0)
@@ -138,7 +138,7 @@ namespace ZALNENOR.Controls
 			{
 				if(_ManagerBase.Count>0)
 				{
-					object obj=_PD.GetValue(_Owner.Owner);				
+					object propertyValue=_PD.GetValue(_Owner.Owner);				
 					Current.BeginEdit();
 					// Covers binding that started while the list was empty.
 					if(_Column==null)
@@ -152,8 +152,8 @@ namespace ZALNENOR.Controls
                     // from raising ColumnChanged, whose handler would push it straight back into
                     // the property. For example, "ABC" in the row and "abc" in the property count
                     // as equal.
-                    if (Current[_MemberInfo.BindingField].ToString().ToLower() != System.Convert.ChangeType(obj, _Column.DataType).ToString().ToLower())			
-		    			Current[_MemberInfo.BindingField]=System.Convert.ChangeType(obj,_Column.DataType);
+                    if (Current[_MemberInfo.BindingField].ToString().ToLower() != System.Convert.ChangeType(propertyValue, _Column.DataType).ToString().ToLower())			
+		    			Current[_MemberInfo.BindingField]=System.Convert.ChangeType(propertyValue,_Column.DataType);
 					Current.EndEdit();
 				}
 			}
