@@ -171,9 +171,8 @@ namespace ZALNENOR.Controls
 			{			
 				if(_ManagerBase.Count>0)
 				{
-					object obj=Current[_MemberInfo.BindingField];
 					// For example, an int field holding 5 becomes "5" for a string property.
-					_PD.SetValue(_Owner.Owner,System.Convert.ChangeType(obj,_PD.PropertyType));
+					_PD.SetValue(_Owner.Owner,System.Convert.ChangeType(Current[_MemberInfo.BindingField],_PD.PropertyType));
 				}
 				else
 				{

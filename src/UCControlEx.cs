@@ -365,8 +365,7 @@ namespace ZALNENOR.Controls
 			}
 			if(UCKeyDirection != null)
 			{
-				UCMoveEventArgs e1 = new UCMoveEventArgs( e.KeyData);
-				UCKeyDirection(this._UCControlEx,e1);
+				UCKeyDirection(this._UCControlEx,new UCMoveEventArgs( e.KeyData));
 			}
 		}
 

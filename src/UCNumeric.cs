@@ -228,8 +228,7 @@ namespace ZALNENOR.Controls
 			}
 			try
 			{
-				decimal d = Constrain(decimal.Parse(text));
-				UCControlEx.Value = d;
+				UCControlEx.Value = Constrain(decimal.Parse(text));
 			}
 			catch 
 			{
