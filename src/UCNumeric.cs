@@ -127,7 +127,7 @@ namespace ZALNENOR.Controls
 		{
 			if(_value==null ||_value.Trim().Length==0)
 				_value="0";
-			if(!AllowShowZero && decimal.Parse(_value.ToString())==0)
+			if(!AllowShowZero && decimal.Parse(_value)==0)
 			{
 				this.Text = string.Empty;
 				return;
@@ -143,7 +143,7 @@ namespace ZALNENOR.Controls
 				decimal d=0;
 				try
 				{
-					d = decimal.Parse(s.ToString());
+					d = decimal.Parse(s);
 				}
 				catch
 				{
