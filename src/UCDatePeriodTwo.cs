@@ -205,7 +205,7 @@ namespace ZALNENOR.Controls
 					//"季度报表";
 				case ReportType.SeasonReport:
 					int seasonIndex;
-					seasonIndex=SetSearson(DateTime.Today.Month);
+					seasonIndex=GetSeason(DateTime.Today.Month);
 					if(seasonIndex==1)
 					{
 						month.SelectedIndex=16;
@@ -321,7 +321,7 @@ namespace ZALNENOR.Controls
 		}
 
 
-		private int SetSearson(int month)
+		private int GetSeason(int month)
 		{
 			if(month<=3&&month>=1)
 				return 1;
