@@ -11,7 +11,7 @@ namespace ZALNENOR.Controls
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			if ( ( (int)keyData >= 65 && (int)keyData <= 90 ) || (int)keyData == 229 )
+			if ( ( keyData >= Keys.A && keyData <= Keys.Z ) || keyData == Keys.ProcessKey )
 			{
 				return true;
 			}
