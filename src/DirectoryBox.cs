@@ -153,7 +153,7 @@ namespace ZALNENOR.Controls
 			{
 				foreach (var strDriveNametemp in arrDrives)
 				{
-					strDriveName = (string) strDriveNametemp;
+					strDriveName = strDriveNametemp;
 					// Drives A: and B: get a fixed image and a text prefix; other drives get a
 					// different image when Directory.Exists reports them missing.
 					if(strDriveName.Equals(@"A:\")||strDriveName.Equals(@"B:\"))		
