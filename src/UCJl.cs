@@ -73,17 +73,17 @@ namespace ZALNENOR.Controls
 		/// 当DateTime转为21世纪的年份表示
 		/// </summary>
 		/// <returns></returns>
-		private string ToYear(string datelimit)
+		private string ToYear(string yy)
 		{
-			int d = int.Parse(datelimit);
+			int d = int.Parse(yy);
 			if (d >= DateLimit)
 			{
-				return "19" + datelimit ;
+				return "19" + yy ;
 			}
-			string y = "20" + datelimit;
+			string y = "20" + yy;
 			if (int.Parse(y) > DateTime.Today.Year)
 			{
-				y = "19" + datelimit;
+				y = "19" + yy;
 			}
 			return y;
 		}
