@@ -29,10 +29,10 @@ namespace ZALNENOR.Controls
         protected override void OnTextChanged(EventArgs e)
         {
 
-            int length = this.SelectionStart;
+            int selectionStart = this.SelectionStart;
             this.UCControlEx.Value = this.UCControlEx.Text = this.Text;
             base.OnTextChanged(e);
-            this.SelectionStart = length;
+            this.SelectionStart = selectionStart;
         }
 
         protected override void OnEnter(EventArgs e)
