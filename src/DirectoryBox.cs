@@ -192,8 +192,7 @@ namespace ZALNENOR.Controls
 					if(_imgdriveA!=1 && _imgdriveB!=1 && Directory.Exists(strDriveName))
 					{
 						
-						TreeNodeCollection tc = tnInfo.Nodes;
-						this.PopulateFolders(strDriveName, tc);
+						this.PopulateFolders(strDriveName, tnInfo.Nodes);
 					}
 			
 				}
@@ -400,8 +399,7 @@ namespace ZALNENOR.Controls
 			string[] newFiles = new string[strFiles.Length];
 			for (int i = 0; i < strFiles.Length; i++)
 			{
-				string temp = this.GetNameFromPath(strFiles[i]);
-				newFiles[i] = temp;
+				newFiles[i] = this.GetNameFromPath(strFiles[i]);
 			}
 			return newFiles;
 		}

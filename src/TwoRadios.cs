@@ -126,8 +126,7 @@ namespace ZALNENOR.Controls
 				// after the second are ignored, so "A;B;C" gives labels "A" and "B".
 				if(value.Length > 0)
 				{ 
-					string strtemp = value ;
-					string[] split =strtemp.Split(new Char [] {';'}); 
+					string[] split =value.Split(new Char [] {';'}); 
 					if(split.Length >= 2)
 					{
 						this.rdQB.Text = split[0] ;

@@ -75,8 +75,7 @@ namespace ZALNENOR.Controls
 		/// <returns></returns>
 		private string ToYear(string yy)
 		{
-			int d = int.Parse(yy);
-			if (d >= DateLimit)
+			if (int.Parse(yy) >= DateLimit)
 			{
 				return "19" + yy ;
 			}

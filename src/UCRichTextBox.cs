@@ -60,8 +60,7 @@ namespace ZALNENOR.Controls
                         return;
                     break;
                 case Keys.Down:
-                    int tc = KeyPos(this.TextLength - 1);
-                    if (tc != KeyPos(this.SelectionStart - 1))
+                    if (KeyPos(this.TextLength - 1) != KeyPos(this.SelectionStart - 1))
                         return;
                     break;
                 case Keys.Up:

@@ -226,8 +226,7 @@ namespace ZALNENOR.Controls
 			if(this.Text.Trim().Length <= 6 && this.Text.Trim().Length >= 2)
 			{
 				//加入前两位标识码
-				string str = this.Text.Substring(0,2);
-				if(int.Parse(str) > DateLimit)
+				if(int.Parse(this.Text.Substring(0,2)) > DateLimit)
 				{
 					this.Text = this.Text.Insert(0,"19");
 				}
